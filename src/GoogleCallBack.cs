@@ -1,0 +1,5 @@
+public interface GoogleCallBack
+{
+    void closedCallBack();
+
+}

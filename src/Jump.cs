@@ -1,0 +1,56 @@
+using UnityEngine;
+
+public class Jump : MonoBehaviour {
+	private float moveSpeed=10,jumpSpeed=10;
+	private float XDir,YDir;
+
+	// Use this for initialization
+	void Start () {
+		XDir=4.5f;
+		YDir=4.5f;
+	}
+
+	void FixedUpdate(){
+		if(GameModel._GameState==GameModel.GameState.GameStatePlaying){
+			jumpCar ();
+		}
+	}
+
+
+
+	private void jumpCar(){
+		if (GameModel._mJump) {
+			GameModel._mAirTime++;
+			GameModel._mAirTimeNotice=Time.fixedTime;
+			float _mM=GameModel._JumpSpeedX;
+			if(_mM<XDir){
+				_mM=XDir;
+			}
+			GetComponent<Rigidbody2D> ().velocity = new Vector2 (_mM, YDir);
+				GetComponent<Rigidbody2D>().freezeRotation=true;
+		}else if(GameModel._mJumpFuel){
+			GameModel._mAirTime++;
+			GameModel._mAirTimeNotice=Time.fixedTime;
+			float _mM=GetComponent<Rigidbody2D>().velocity.x;
+			if(_mM<XDir){
+				_mM=XDir;
+			}
+			GetComponent<Rigidbody2D> ().velocity = new Vector2 (_mM, YDir);
+			GetComponent<Rigidbody2D>().freezeRotation=true;
+		}else if(GameModel._mJumpHealth){
+			GameModel._mAirTime++;
+			GameModel._mAirTimeNotice=Time.fixedTime;
+			float _mM=GetComponent<Rigidbody2D>().velocity.x;
+			if(_mM<XDir){
+				_mM=XDir;
+			}
+			GetComponent<Rigidbody2D> ().velocity = new Vector2 (_mM, YDir);
+			GetComponent<Rigidbody2D>().freezeRotation=true;
+		}else{
+			GetComponent<Rigidbody2D>().freezeRotation=false;
+		}
+	}
+	void OnGUI(){
+	}
+
+}
