@@ -82,7 +82,7 @@ public class AddFullFrame : MonoBehaviour, GoogleCallBack
 	
 	private void LoadTexture()
 	{
-		mCloseButton = new GuiButton("Add/x",0,0);
+		mCloseButton = new GuiButton("Add/x",0,0,1);
 		if(_ScreenWidth < _ScreenHeight)
 		{
 			_TextureFrame = Resources.Load("Add/frameportrait",typeof(Texture2D)) as Texture2D;

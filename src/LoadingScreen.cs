@@ -74,7 +74,7 @@ public class LoadingScreen : MonoBehaviour {
 			}
 		}
 		
-		if(GameModel._GameScene==GameModel.GameScene.GamePlay)
+		if(GameModel._GameScene==GameModel.GameScene.SceneLoading)
 		{
 			GUI.DrawTexture(new Rect(0,0,_ScreenWidth,_ScreenHeight),_TextureBg);
 			

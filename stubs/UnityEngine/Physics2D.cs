@@ -1,0 +1,205 @@
+/*
+ * Engine stand-in (not Unity): just enough 2D physics for the scripts to meet. Bodies fall under
+ * gravity, a wheel joint's motor drives its body's x velocity, box colliders of different bodies
+ * that overlap raise OnCollisionEnter2D/Stay2D/Exit2D on both objects, and a dynamic body rests
+ * on top of static colliders. Rotation of boxes is ignored.
+ */
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    [Flags]
+    public enum RigidbodyConstraints2D
+    {
+        None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezeRotation = 4,
+        FreezePosition = 3, FreezeAll = 7
+    }
+
+    public enum ForceMode2D { Force = 0, Impulse = 1 }
+
+    public struct JointMotor2D
+    {
+        public float motorSpeed;
+        public float maxMotorTorque;
+    }
+
+    public class Rigidbody2D : Component
+    {
+        public Vector2 velocity;
+        public float angularVelocity;
+        public bool isKinematic;
+        public bool freezeRotation;
+        public float inertia = 1f;
+        public Vector2 centerOfMass;
+        public float gravityScale = 1f;
+        public RigidbodyConstraints2D constraints;
+
+        public float rotation
+        {
+            get { float z = transform.eulerAngles.z; return z > 180 ? z - 360 : z; }
+            set { transform.eulerAngles = new Vector3(0, 0, value); }
+        }
+
+        public void AddTorque(float torque) { AddTorque(torque, ForceMode2D.Force); }
+
+        public void AddTorque(float torque, ForceMode2D mode)
+        {
+            float change = torque / (inertia > 0 ? inertia : 1f);
+            angularVelocity += mode == ForceMode2D.Force ? change * Host.Step : change;
+        }
+    }
+
+    public class Collider2D : Behaviour
+    {
+        public bool isTrigger;
+        public Vector2 size = new Vector2(1, 1);
+        public Vector2 offset;
+
+        internal Rect Box
+        {
+            get
+            {
+                Vector3 s = transform.lossyScale, p = transform.position;
+                float w = Math.Abs(size.x * s.x), h = Math.Abs(size.y * s.y);
+                return new Rect(p.x + offset.x * s.x - w / 2, p.y + offset.y * s.y - h / 2, w, h);
+            }
+        }
+
+        internal Rigidbody2D Body
+        {
+            get
+            {
+                for (Transform t = transform; t != null; t = t.parent)
+                {
+                    Rigidbody2D b = t.gameObject.GetComponent<Rigidbody2D>();
+                    if (b != null) return b;
+                }
+                return null;
+            }
+        }
+    }
+
+    public class WheelJoint2D : Behaviour
+    {
+        public JointMotor2D motor;
+        public bool useMotor = true;
+        public Rigidbody2D connectedBody;
+    }
+
+    public class Collision2D
+    {
+        public Collider2D collider;
+        public Rigidbody2D rigidbody;
+        public GameObject gameObject { get { return rigidbody != null ? rigidbody.gameObject : collider.gameObject; } }
+    }
+
+    public static class Physics2D
+    {
+        public const float Gravity = 9.81f;
+        /// <summary>The wheel radius that turns a motor speed (deg/s) into body speed.</summary>
+        public const float WheelRadius = 0.5f;
+        private static HashSet<(Collider2D, Collider2D)> contacts = new HashSet<(Collider2D, Collider2D)>();
+
+        internal static void Simulate(float dt)
+        {
+            var bodies = new List<Rigidbody2D>();
+            var colliders = new List<Collider2D>();
+            foreach (GameObject g in Host.Objects.ToArray())
+            {
+                if (!g.activeInHierarchy) continue;
+                Rigidbody2D body = g.GetComponent<Rigidbody2D>();
+                if (body != null && !body.destroyed) bodies.Add(body);
+                foreach (Collider2D c in g.GetComponents<Collider2D>()) if (c.enabled && !c.isTrigger) colliders.Add(c);
+            }
+            foreach (Rigidbody2D body in bodies) Move(body, dt, colliders);
+            Touching(colliders);
+        }
+
+        private static bool UnderAnotherBody(Rigidbody2D body)
+        {
+            for (Transform t = body.transform.parent; t != null; t = t.parent)
+                if (t.gameObject.GetComponent<Rigidbody2D>() != null) return true;
+            return false;
+        }
+
+        private static void Move(Rigidbody2D body, float dt, List<Collider2D> colliders)
+        {
+            if (body.isKinematic || UnderAnotherBody(body)) return;
+            foreach (WheelJoint2D joint in body.GetComponents<WheelJoint2D>())
+                if (joint.enabled && joint.useMotor)
+                    body.velocity.x = -joint.motor.motorSpeed * Mathf.PI / 180f * WheelRadius;
+            RigidbodyConstraints2D c = body.constraints;
+            if ((c & RigidbodyConstraints2D.FreezePositionY) == 0) body.velocity.y -= Gravity * body.gravityScale * dt;
+            if ((c & RigidbodyConstraints2D.FreezePositionX) != 0) body.velocity.x = 0;
+            if ((c & RigidbodyConstraints2D.FreezePositionY) != 0) body.velocity.y = 0;
+            Vector3 p = body.transform.position;
+            body.transform.position = new Vector3(p.x + body.velocity.x * dt, p.y + body.velocity.y * dt, p.z);
+            if (!body.freezeRotation && (c & RigidbodyConstraints2D.FreezeRotation) == 0)
+                body.rotation += body.angularVelocity * dt;
+            Rest(body, colliders);
+        }
+
+        /// <summary>Lifts a falling body out of any static collider it sank into.</summary>
+        private static void Rest(Rigidbody2D body, List<Collider2D> colliders)
+        {
+            if (body.velocity.y > 0) return;
+            float lift = 0;
+            foreach (Collider2D own in colliders)
+            {
+                if (own.Body != body) continue;
+                Rect a = own.Box;
+                foreach (Collider2D other in colliders)
+                {
+                    if (other.Body != null) continue;
+                    Rect b = other.Box;
+                    if (Overlap(a, b) && a.y + a.height / 2 > b.y + b.height / 2) lift = Math.Max(lift, b.yMax - a.y);
+                }
+            }
+            if (lift <= 0) return;
+            Vector3 p = body.transform.position;
+            body.transform.position = new Vector3(p.x, p.y + lift - 0.001f, p.z);
+            body.velocity.y = 0;
+        }
+
+        private static bool Overlap(Rect a, Rect b)
+        {
+            return a.xMin <= b.xMax && b.xMin <= a.xMax && a.yMin <= b.yMax && b.yMin <= a.yMax;
+        }
+
+        private static void Touching(List<Collider2D> colliders)
+        {
+            var now = new HashSet<(Collider2D, Collider2D)>();
+            for (int i = 0; i < colliders.Count; i++)
+                for (int j = i + 1; j < colliders.Count; j++)
+                {
+                    Collider2D a = colliders[i], b = colliders[j];
+                    Rigidbody2D ab = a.Body, bb = b.Body;
+                    if (ab == bb || (ab == null && bb == null)) continue;
+                    if (Overlap(a.Box, b.Box)) now.Add((a, b));
+                }
+            foreach (var pair in now) Tell(pair, contacts.Contains(pair) ? "OnCollisionStay2D" : "OnCollisionEnter2D");
+            foreach (var pair in contacts)
+                if (!now.Contains(pair) && !pair.Item1.destroyed && !pair.Item2.destroyed) Tell(pair, "OnCollisionExit2D");
+            contacts = now;
+        }
+
+        private static void Tell((Collider2D, Collider2D) pair, string message)
+        {
+            Notify(pair.Item1, pair.Item2, message);
+            Notify(pair.Item2, pair.Item1, message);
+        }
+
+        private static void Notify(Collider2D self, Collider2D other, string message)
+        {
+            if (self.destroyed || other.destroyed) return;
+            var collision = new Collision2D { collider = other, rigidbody = other.Body };
+            var targets = new List<GameObject> { self.gameObject };
+            Rigidbody2D body = self.Body;
+            if (body != null && body.gameObject != self.gameObject) targets.Add(body.gameObject);
+            foreach (GameObject g in targets)
+                foreach (MonoBehaviour b in g.GetComponents<MonoBehaviour>())
+                    if (b.enabled && b.awoken && g.activeInHierarchy) Host.Send(b, message, collision);
+        }
+    }
+}
