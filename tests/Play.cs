@@ -1,4 +1,7 @@
+using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -8,13 +11,56 @@ using Xunit;
 /// <summary>Drives the engine stand-in as a person would: frames, taps on what was drawn.</summary>
 static class Play
 {
+    private static Dictionary<FieldInfo, object> initial;
+
+    /// <summary>A fresh process: the game's statics as at start, no objects, no saved prefs.</summary>
     public static StringWriter Fresh()
     {
+        if (initial == null)
+        {
+            initial = new Dictionary<FieldInfo, object>();
+            foreach (Type type in typeof(GameModel).Assembly.GetTypes())
+                foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (!f.IsInitOnly && !f.IsLiteral && !type.ContainsGenericParameters) initial[f] = Copy(f.GetValue(null));
+        }
+        foreach (var pair in initial) pair.Key.SetValue(null, Copy(pair.Value));
         Host.Reset();
         PlayerPrefs.DeleteAll();
         var log = new StringWriter();
         Host.Output = log;
         return log;
+    }
+
+    /// <summary>A fresh install started as the player starts it: the splash scene.</summary>
+    public static StringWriter Start()
+    {
+        StringWriter log = Fresh();
+        Scenes.Register();
+        Host.LoadScene("Splash");
+        return log;
+    }
+
+    /// <summary>Commands as a person types them into the player.</summary>
+    public static void Go(params string[] commands)
+    {
+        foreach (string c in commands) Program.Run(c.Split(' '), c);
+    }
+
+    /// <summary>From a fresh start through the sound popup's OK to the main menu.</summary>
+    public static StringWriter ToMenu()
+    {
+        StringWriter log = Start();
+        Go("frames 240");
+        TapDrawn("SoundPopUp/1");
+        Go("frames 60");
+        return log;
+    }
+
+    private static object Copy(object value)
+    {
+        if (value is Array a) return a.Clone();
+        if (value is List<string> l) return new List<string>(l);
+        return value;
     }
 
     public static void Tap(float x, float y)
