@@ -76,7 +76,7 @@ public class ElnonorUtilityAndroid {
 	{
 		if(!mIsProcessing)
 		{
-			aMonoBehavior.StartCoroutine ("ShareAppUrlHandler");	
+			aMonoBehavior.StartCoroutine (ShareAppUrlHandler());	
 		}
 	}
 	

@@ -2,7 +2,7 @@
  * Engine stand-in (not Unity): what the engine does between the scripts, driven by a host
  * program (the player or a test). One Frame() is: input, Start for new components, one
  * FixedUpdate pass with one physics step, UI taps, one Update pass, coroutines, one OnGUI pass,
- * then a pending Application.LoadLevel.
+ * coroutines waiting for the frame's end, then a pending Application.LoadLevel.
  */
 using System;
 using System.Collections;
@@ -161,9 +161,10 @@ namespace UnityEngine
             Time.inFixed = false;
             UnityEngine.UI.Button.DispatchTaps();
             Broadcast("Update");
-            RunCoroutines();
+            RunCoroutines(false);
             GUI.BeginFrame();
             Broadcast("OnGUI");
+            RunCoroutines(true);
             FrameCount++;
             Time.frames++;
             Input.EndFrame();
@@ -201,11 +202,12 @@ namespace UnityEngine
                 if (co.owner == owner && co.methodName == methodName) co.done = true;
         }
 
-        private static void RunCoroutines()
+        /// <summary>Resumes the coroutines whose wait is over: after Update, or at the frame's end.</summary>
+        private static void RunCoroutines(bool endOfFrame)
         {
             foreach (Coroutine co in coroutines.ToArray())
             {
-                if (co.done) continue;
+                if (co.done || (co.waitingOn is WaitForEndOfFrame) != endOfFrame) continue;
                 if (co.owner.destroyed || !co.owner.gameObject.activeInHierarchy) { co.done = true; continue; }
                 if (Ready(co.waitingOn)) Advance(co);
             }
