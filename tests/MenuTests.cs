@@ -2,7 +2,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-public class MenuTests
+public class MenuTests : Checked
 {
     [Fact]
     public void SplashPassesThroughTheAdSceneToTheMainMenu()
@@ -14,7 +14,6 @@ public class MenuTests
         Assert.Equal("MainMenu", Host.LoadedScene);
         Assert.Contains("scene: WrapperAdd", log.ToString());
         Assert.Equal(GameModel.GameState.GameSoundPopUp, GameModel._GameState);
-        Assert.Empty(Host.Errors);
     }
 
     [Fact]

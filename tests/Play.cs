@@ -82,3 +82,9 @@ static class Play
         Tap(r.center.x, r.center.y);
     }
 }
+
+/// <summary>A test whose scripts must throw nothing (the engine logs and survives what they throw).</summary>
+public abstract class Checked : IDisposable
+{
+    public void Dispose() { Assert.Empty(Host.Errors); }
+}

@@ -59,6 +59,7 @@ namespace UnityEngine
             LoadedScene = null;
             FrameCount = 0;
             Time.Reset();
+            Random.InitState(1);
             QuitRequested = false;
             Input.Clear();
             GUI.Reset();
@@ -148,22 +149,30 @@ namespace UnityEngine
             foreach (MonoBehaviour b in behaviours.ToArray()) if (Live(b)) Send(b, message, args);
         }
 
+        /// <summary>A per-frame message: only to behaviours whose Start has run.</summary>
+        private static void Tick(string message)
+        {
+            foreach (MonoBehaviour b in behaviours.ToArray()) if (Live(b) && b.started) Send(b, message);
+        }
+
         public static void Frame()
         {
             Time.deltaTime = Step;
             Input.BeginFrame();
             Prune();
-            foreach (MonoBehaviour b in behaviours.ToArray())
-                if (Live(b) && !b.started) { b.started = true; Send(b, "Start"); }
-            Time.inFixed = true;
-            Broadcast("FixedUpdate");
+            for (bool more = true; more;)
+            {
+                more = false;
+                foreach (MonoBehaviour b in behaviours.ToArray())
+                    if (Live(b) && !b.started) { b.started = more = true; Send(b, "Start"); }
+            }
+            Tick("FixedUpdate");
             Physics2D.Simulate(Step);
-            Time.inFixed = false;
             UnityEngine.UI.Button.DispatchTaps();
-            Broadcast("Update");
+            Tick("Update");
             RunCoroutines(false);
             GUI.BeginFrame();
-            Broadcast("OnGUI");
+            Tick("OnGUI");
             RunCoroutines(true);
             FrameCount++;
             Time.frames++;
@@ -247,7 +256,6 @@ namespace UnityEngine
     public static class Time
     {
         internal static int frames;
-        internal static bool inFixed;
         public static float deltaTime = Host.Step;
         public static float time { get { return frames * Host.Step; } }
         public static float fixedTime { get { return frames * Host.Step; } }

@@ -47,6 +47,16 @@ namespace UnityEngine
             if (go != null) go.transform.Root.gameObject.keptOnLoad = true;
         }
 
+        /// <summary>The first active component of the type in the scene, or null.</summary>
+        public static T FindObjectOfType<T>() where T : Object
+        {
+            foreach (GameObject g in Host.Objects)
+                if (g.activeInHierarchy && !g.destroyed)
+                    foreach (Component c in g.components)
+                        if (c is T t) return t;
+            return null;
+        }
+
         public static T Instantiate<T>(T original) where T : Object
         {
             return (T)Instantiate((Object)original, null);

@@ -1,8 +1,10 @@
 /*
  * Engine stand-in (not Unity): just enough 2D physics for the scripts to meet. Bodies fall under
- * gravity, a wheel joint's motor drives its body's x velocity, box colliders of different bodies
- * that overlap raise OnCollisionEnter2D/Stay2D/Exit2D on both objects, and a dynamic body rests
- * on top of static colliders. Rotation of boxes is ignored.
+ * gravity, a wheel joint's motor drives its body's x velocity while the body stands on the
+ * ground, box colliders of different bodies that overlap raise OnCollisionEnter2D/Stay2D/Exit2D
+ * on both objects, and a dynamic body (with the bodies under it) rests on top of static
+ * colliders, where the ground slows a body no motor drives and damps its turning. Rotation of
+ * boxes is ignored.
  */
 using System;
 using System.Collections.Generic;
@@ -34,6 +36,7 @@ namespace UnityEngine
         public Vector2 centerOfMass;
         public float gravityScale = 1f;
         public RigidbodyConstraints2D constraints;
+        internal bool grounded;
 
         public float rotation
         {
@@ -126,40 +129,62 @@ namespace UnityEngine
         private static void Move(Rigidbody2D body, float dt, List<Collider2D> colliders)
         {
             if (body.isKinematic || UnderAnotherBody(body)) return;
+            bool driven = false;
             foreach (WheelJoint2D joint in body.GetComponents<WheelJoint2D>())
-                if (joint.enabled && joint.useMotor)
+                if (joint.enabled && joint.useMotor && body.grounded)
+                {
                     body.velocity.x = -joint.motor.motorSpeed * Mathf.PI / 180f * WheelRadius;
+                    driven = true;
+                }
+            if (body.grounded && !driven) body.velocity.x *= 0.98f;
             RigidbodyConstraints2D c = body.constraints;
             if ((c & RigidbodyConstraints2D.FreezePositionY) == 0) body.velocity.y -= Gravity * body.gravityScale * dt;
             if ((c & RigidbodyConstraints2D.FreezePositionX) != 0) body.velocity.x = 0;
             if ((c & RigidbodyConstraints2D.FreezePositionY) != 0) body.velocity.y = 0;
             Vector3 p = body.transform.position;
             body.transform.position = new Vector3(p.x + body.velocity.x * dt, p.y + body.velocity.y * dt, p.z);
-            if (!body.freezeRotation && (c & RigidbodyConstraints2D.FreezeRotation) == 0)
-                body.rotation += body.angularVelocity * dt;
-            Rest(body, colliders);
+            bool turns = !body.freezeRotation && (c & RigidbodyConstraints2D.FreezeRotation) == 0;
+            if (turns) body.rotation += body.angularVelocity * dt;
+            body.grounded = Rest(body, colliders);
+            if (body.grounded && turns)
+            {
+                body.angularVelocity *= 0.5f;
+                body.rotation *= 0.98f;
+            }
         }
 
-        /// <summary>Lifts a falling body out of any static collider it sank into.</summary>
-        private static void Rest(Rigidbody2D body, List<Collider2D> colliders)
+        private static bool Within(Transform t, Transform root)
         {
-            if (body.velocity.y > 0) return;
+            for (; t != null; t = t.parent) if (t == root) return true;
+            return false;
+        }
+
+        /// <summary>Lifts a falling body out of any static collider it sank into: true when it stands.</summary>
+        private static bool Rest(Rigidbody2D body, List<Collider2D> colliders)
+        {
+            if (body.velocity.y > 0) return false;
             float lift = 0;
+            bool standing = false;
             foreach (Collider2D own in colliders)
             {
-                if (own.Body != body) continue;
+                if (!Within(own.transform, body.transform)) continue;
                 Rect a = own.Box;
                 foreach (Collider2D other in colliders)
                 {
                     if (other.Body != null) continue;
                     Rect b = other.Box;
-                    if (Overlap(a, b) && a.y + a.height / 2 > b.y + b.height / 2) lift = Math.Max(lift, b.yMax - a.y);
+                    if (Overlap(a, b) && a.y + a.height / 2 > b.y + b.height / 2)
+                    {
+                        standing = true;
+                        lift = Math.Max(lift, b.yMax - a.y);
+                    }
                 }
             }
-            if (lift <= 0) return;
+            if (!standing) return false;
             Vector3 p = body.transform.position;
-            body.transform.position = new Vector3(p.x, p.y + lift - 0.001f, p.z);
+            if (lift > 0.001f) body.transform.position = new Vector3(p.x, p.y + lift - 0.001f, p.z);
             body.velocity.y = 0;
+            return true;
         }
 
         private static bool Overlap(Rect a, Rect b)
@@ -192,7 +217,7 @@ namespace UnityEngine
 
         private static void Notify(Collider2D self, Collider2D other, string message)
         {
-            if (self.destroyed || other.destroyed) return;
+            if (self.destroyed || other.destroyed || !self.enabled || !other.enabled) return;
             var collision = new Collision2D { collider = other, rigidbody = other.Body };
             var targets = new List<GameObject> { self.gameObject };
             Rigidbody2D body = self.Body;
