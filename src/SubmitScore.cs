@@ -66,11 +66,11 @@ public class SubmitScore : MonoBehaviour
 
 	void Start()
 	{
-		_TextureFlag                 = _TextureFlagThumb;
 		_ScreenWidth                 = Screen.width;
 		_ScreenHeight                = Screen.height;
 		
 		LoadTexture ();
+		_TextureFlag                 = _TextureFlagThumb;
 
 		FontScore                    = new GUIStyle();
 		FontScore.fontSize           = 25 * _ScreenWidth / 800;

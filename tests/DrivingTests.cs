@@ -8,8 +8,7 @@ public class DrivingTests : Checked
     /// <summary>A run as the menus start it: route and car chosen, the GamePlay scene loaded.</summary>
     internal static StringWriter Drive(int route = 0, int car = 0, bool drums = true)
     {
-        StringWriter log = Play.Fresh();
-        Scenes.Register();
+        StringWriter log = Play.Start();
         GameModel._isBGSoundEnabled = GameModel._isCarSoundEnabled = true;
         GameModel._PathSelected = route;
         GameModel._CarSelected = car;

@@ -88,3 +88,31 @@ public abstract class Checked : IDisposable
 {
     public void Dispose() { Assert.Empty(Host.Errors); }
 }
+
+/// <summary>
+/// A test against the server stand-in, started fresh in this process on a free loopback port;
+/// HTTP_PROXY points the game's own server names at it for the test's length.
+/// </summary>
+public abstract class Online : Checked, IDisposable
+{
+    private readonly Microsoft.AspNetCore.Builder.WebApplication server;
+
+    protected Online()
+    {
+        var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        string url = "http://127.0.0.1:" + port;
+        server = Servers.Program.Build(url);
+        server.StartAsync().GetAwaiter().GetResult();
+        Environment.SetEnvironmentVariable("HTTP_PROXY", url);
+    }
+
+    void IDisposable.Dispose()
+    {
+        Environment.SetEnvironmentVariable("HTTP_PROXY", null);
+        server.StopAsync().GetAwaiter().GetResult();
+        Dispose();
+    }
+}

@@ -1,5 +1,5 @@
 /*
- * Engine stand-in (not Unity): WWW over HttpClient (which honours HTTP_PROXY), the on-screen
+ * Engine stand-in (not Unity): WWW over HttpClient (through the proxy HTTP_PROXY names), the on-screen
  * keyboard whose text the host types, and the Android bridge answering the calls the game makes
  * (package name and app label from the settings ANDROID_PACKAGE_NAME and ANDROID_APP_LABEL).
  */
@@ -12,7 +12,7 @@ namespace UnityEngine
 {
     public class WWW : IDisposable
     {
-        private static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
+        private static readonly Dictionary<string, HttpClient> clients = new Dictionary<string, HttpClient>();
         private readonly Task<byte[]> request;
         private byte[] data;
         private string failure;
@@ -21,8 +21,24 @@ namespace UnityEngine
         public WWW(string url)
         {
             this.url = url;
-            try { request = client.GetByteArrayAsync(url); }
+            try { request = Client().GetByteArrayAsync(url); }
             catch (Exception e) { failure = e.Message; }
+        }
+
+        /// <summary>A client through the proxy that HTTP_PROXY names now (none without it).</summary>
+        private static HttpClient Client()
+        {
+            string proxy = Environment.GetEnvironmentVariable("HTTP_PROXY") ?? Environment.GetEnvironmentVariable("http_proxy") ?? "";
+            lock (clients)
+            {
+                if (!clients.TryGetValue(proxy, out HttpClient client))
+                {
+                    var handler = new HttpClientHandler { UseProxy = proxy != "" };
+                    if (proxy != "") handler.Proxy = new System.Net.WebProxy(proxy);
+                    clients[proxy] = client = new HttpClient(handler) { Timeout = TimeSpan.FromSeconds(10) };
+                }
+                return client;
+            }
         }
 
         /// <summary>Waits for the answer (a frame takes as long as the network does here).</summary>
@@ -44,7 +60,9 @@ namespace UnityEngine
             get
             {
                 Wait();
-                return (data == null ? null : Resources.Decode(data)) ?? new Texture2D(8, 8);
+                Texture2D t = (data == null ? null : Resources.Decode(data)) ?? new Texture2D(8, 8);
+                t.name = url;
+                return t;
             }
         }
 

@@ -41,6 +41,7 @@ namespace UnityEngine
     public static class GUI
     {
         private static readonly Stack<Vector2> offsets = new Stack<Vector2>();
+        private static readonly HashSet<string> pressed = new HashSet<string>();
         /// <summary>What the last OnGUI pass drew.</summary>
         public static readonly List<GuiDraw> Drawn = new List<GuiDraw>();
         public static Color color = Color.white;
@@ -52,6 +53,8 @@ namespace UnityEngine
 
         internal static void BeginFrame()
         {
+            Touch? t = Input.Current;
+            if (t.HasValue && t.Value.phase == TouchPhase.Began) pressed.Clear();
             Drawn.Clear();
             offsets.Clear();
             offsets.Push(Vector2.zero);
@@ -87,13 +90,16 @@ namespace UnityEngine
 
         public static void Label(Rect position, string text, GUIStyle style) { Record("label", null, Plain(text), position); }
 
+        /// <summary>Clicked when the frame's touch ends inside it and began inside it too.</summary>
         public static bool Button(Rect position, string text, GUIStyle style)
         {
             Record("button", null, Plain(text), position);
             Touch? t = Input.Current;
-            if (!t.HasValue || t.Value.phase != TouchPhase.Ended) return false;
-            var point = new Vector2(t.Value.position.x, Screen.height - t.Value.position.y);
-            return Place(position).Contains(point);
+            if (!t.HasValue) return false;
+            Rect placed = Place(position);
+            bool inside = placed.Contains(new Vector2(t.Value.position.x, Screen.height - t.Value.position.y));
+            if (t.Value.phase == TouchPhase.Began && inside) pressed.Add(placed.ToString());
+            return t.Value.phase == TouchPhase.Ended && inside && pressed.Contains(placed.ToString());
         }
 
         public static void BeginGroup(Rect position)
