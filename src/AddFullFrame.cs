@@ -637,7 +637,7 @@ public class AddFullFrame : MonoBehaviour, GoogleCallBack
 			{
 				if(mBannerClickurl.EndsWith("_elnonor"))
 				{
-					mBannerClickurl = mImageClickUrlDownLoded.Substring(0,mImageClickUrlDownLoded.Length - 5);
+					mBannerClickurl = mImageClickUrlDownLoded.Substring(0,mImageClickUrlDownLoded.Length - 8);
 					if(IsWebUrl(mBannerClickurl))
 					{
 						Application.OpenURL(mBannerClickurl);

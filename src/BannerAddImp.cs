@@ -513,7 +513,7 @@ public class BannerAddImp  : MonoBehaviour
 			
 			 if(mImageClickUrl.EndsWith("_elnonor"))
 			 {
-				mImageClickUrl=mImageClickUrl.Substring(0,mImageClickUrl.Length-5);
+				mImageClickUrl=mImageClickUrl.Substring(0,mImageClickUrl.Length-8);
 				
 				Application.OpenURL(mImageClickUrl);
 			 }

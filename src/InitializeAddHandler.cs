@@ -48,19 +48,27 @@ public class InitializeAddHandler : MonoBehaviour {
 	public static void StartSkipFullAdd(AddPosition position, string screen){
 		mAddPosition = position;
 		_Screen = screen;
-		if(_isAddRequestFromGoogle && !_GoogleIntertitalFullAd._isGoogleInterstitialLoaded)
-			_GoogleIntertitalFullAd.RequestGoogleAdd();
+		if(_isAddRequestFromGoogle){
+			// The ad scene shows no own-server ad then: its loader goes straight on to the screen.
+			if(!_GoogleIntertitalFullAd._isGoogleInterstitialLoaded)
+				_GoogleIntertitalFullAd.RequestGoogleAdd();
+			LoadingScriptOnAdd._isLaodingScene = true;
+		}
 		Application.LoadLevel("WrapperAdd");
 	}
 }
 
 /// <summary>
-/// A Google banner at the top or bottom of the screen, shown only while ads come from Google.
+/// The banner at the top or bottom of the screen: Google's while ads come from Google, else the
+/// current screen's own-server banner (BannerAddImp).
 /// </summary>
 public class GoogleBannerAdd {
 	private const string AD_UNIT_ID = "ca-app-pub-0000000000000000/0000000000";
+	private const float BANNER_WIDTH = 400f;
+	private const float BANNER_HEIGHT = 80f;
 	private AdPosition mPosition;
 	private BannerView mBannerView;
+	private BannerAddImp mShownBanner;
 
 	public GoogleBannerAdd(AdPosition position){
 		mPosition = position;
@@ -75,12 +83,22 @@ public class GoogleBannerAdd {
 				mBannerView.LoadAd(new AdRequest.Builder().Build());
 			}
 			mBannerView.Show();
+		}else{
+			BannerAddImp banner = Object.FindObjectOfType<BannerAddImp>();
+			if(banner != null && banner != mShownBanner){
+				banner.SetXAndY(mPosition == AdPosition.Top, BANNER_WIDTH, BANNER_HEIGHT, true);
+				mShownBanner = banner;
+			}
 		}
 	}
 
 	public void HideGoogleBanner(){
 		if(mBannerView != null)
 			mBannerView.Hide();
+		if(mShownBanner != null){
+			mShownBanner.SetXAndY(mPosition == AdPosition.Top, BANNER_WIDTH, BANNER_HEIGHT, false);
+			mShownBanner = null;
+		}
 	}
 }
 

@@ -761,7 +761,7 @@ public class WrapperAddScript : MonoBehaviour {
 		{
 			if(mBannerClickurl.EndsWith("_elnonor"))
 			{
-				mBannerClickurl				=	mImageClickUrl.Substring(0,mImageClickUrl.Length-5);
+				mBannerClickurl				=	mImageClickUrl.Substring(0,mImageClickUrl.Length-8);
 				
 				
 				Application.OpenURL(mBannerClickurl);

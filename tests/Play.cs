@@ -46,11 +46,13 @@ static class Play
         foreach (string c in commands) Program.Run(c.Split(' '), c);
     }
 
-    /// <summary>From a fresh start through the sound popup's OK to the main menu.</summary>
+    /// <summary>From a fresh start through the sound popup's OK (and past any ad) to the main menu.</summary>
     public static StringWriter ToMenu()
     {
         StringWriter log = Start();
-        Go("frames 240");
+        Go("frames 200");
+        if (GUI.Drawn.Exists(d => d.Name == "Add/skip")) TapDrawn("Add/skip");
+        Go("frames 60");
         TapDrawn("SoundPopUp/1");
         Go("frames 60");
         return log;

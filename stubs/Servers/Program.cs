@@ -3,6 +3,8 @@
  * program on 127.0.0.1 that answers the paths the game asks for, in the formats its parsers read.
  * The game keeps its own URLs; HTTP_PROXY=http://127.0.0.1:PORT sends them here.
  * Settings: STANDIN_PORT (default 5080), STANDIN_COUNTRY (the country it answers for the caller).
+ * The ad answers name images and click pages back on the same host names; the large banner's
+ * image and click ending turn with the request's count, so each of the game's branches comes up.
  */
 using System;
 using System.Collections.Generic;
@@ -35,6 +37,15 @@ namespace Servers
             app.MapGet("/CountryFlag/Getflag.aspx", (HttpRequest r) =>
                 "http://" + r.Host + "/CountryFlag/flags/" + Uri.EscapeDataString(r.Query["country"].ToString()) + ".png");
             app.MapGet("/CountryFlag/flags/{name}", () => Results.Bytes(Images.Png(84, 56), "image/png"));
+            var ads = new Ads();
+            app.MapGet("/adsserver/android/get_elnonor_ads_android.aspx", (HttpRequest r) => ads.Banner("http://" + r.Host));
+            app.MapGet("/adsserver/android/get_largebanner_android.aspx", (HttpRequest r) => ads.Large("http://" + r.Host, r.Query["count"]));
+            app.MapGet("/adsserver/android/get_elnonor_largebanner_android.aspx", (HttpRequest r) => ads.Large("http://" + r.Host, r.Query["count"]));
+            app.MapGet("/adsserver/shortads/wp/exitads/images/request_exit_ads_v1.php", (HttpRequest r) => ads.Exit("http://" + r.Host, r.Query["max_frame"]));
+            app.MapGet("/ads/{file}", (string file) => file.EndsWith(".gif")
+                ? Results.Bytes(file == "broken.gif" ? Images.BrokenGif : Images.Gif, "image/gif")
+                : Results.Bytes(Ads.Png(file), "image/png"));
+            app.MapGet("/click/{page}", (string page) => "clicked " + page);
             return app;
         }
     }
@@ -67,9 +78,60 @@ namespace Servers
         }
     }
 
+    /// <summary>The ad answers, in the formats the game's ad scripts split.</summary>
+    public class Ads
+    {
+        private static readonly string[] largeImages = { "large.png", "large.gif", "broken.gif" };
+        private static readonly string[] largeClicks = { "{0}/click/large_elnonor", "5550100_call", "5550100#_#Hello_SMS", "{0}/click/large" };
+
+        /// <summary>Two providers: image (with a second one after mmittag) and click URL each.</summary>
+        public string Banner(string host)
+        {
+            return host + "/ads/banner.pngmmittag" + host + "/ads/tag.png<br/>" + host + "/click/banner1_elnonor<br/>"
+                + host + "/ads/banner.gif<br/>" + host + "/click/banner2<br/>";
+        }
+
+        /// <summary>Click URL, then image URL; both turn with the request's count (image by 3, click by 4).</summary>
+        public string Large(string host, string count)
+        {
+            int n = int.TryParse(count, out int c) ? c : 0;
+            return string.Format(largeClicks[n % largeClicks.Length], host) + "<br/>" + host + "/ads/" + largeImages[n % largeImages.Length];
+        }
+
+        /// <summary>The exit image, then one click URL a frame (two, or fewer if max_frame says so).</summary>
+        public string Exit(string host, string maxFrame)
+        {
+            int frames = Math.Min(2, int.TryParse(maxFrame, out int m) ? m : 2);
+            return host + "/ads/exit.png" + string.Concat(Enumerable.Range(1, frames).Select(i => "#" + host + "/click/exit" + i));
+        }
+
+        public static byte[] Png(string file)
+        {
+            if (file.StartsWith("banner")) return Images.Png(480, 75);
+            if (file.StartsWith("large")) return Images.Png(480, 300);
+            if (file.StartsWith("exit")) return Images.Png(800, 480);
+            return Images.Png(40, 40);
+        }
+    }
+
     /// <summary>Blank placeholder images.</summary>
     public static class Images
     {
+        /// <summary>A 1x1 GIF of two frames, 0.1 s each.</summary>
+        public static readonly byte[] Gif = Concat(
+            new byte[] { (byte)'G', (byte)'I', (byte)'F', (byte)'8', (byte)'9', (byte)'a', 1, 0, 1, 0, 0x80, 0, 0, 0, 0, 0, 255, 255, 255 },
+            Frame(), Frame(), new byte[] { 0x3B });
+
+        /// <summary>Starts like a GIF and is not one.</summary>
+        public static readonly byte[] BrokenGif = System.Text.Encoding.ASCII.GetBytes("GIF89a not an image");
+
+        private static byte[] Frame()
+        {
+            return new byte[] { 0x21, 0xF9, 4, 0, 10, 0, 0, 0, 0x2C, 0, 0, 0, 0, 1, 0, 1, 0, 0, 2, 2, 0x44, 1, 0 };
+        }
+
+        private static byte[] Concat(params byte[][] parts) { return parts.SelectMany(p => p).ToArray(); }
+
         public static byte[] Png(int width, int height)
         {
             var raw = new List<byte>();
