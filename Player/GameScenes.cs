@@ -71,6 +71,14 @@ public static partial class Scenes
         return g;
     }
 
+    /// <summary>A script that places copies of its objects ahead of the camera.</summary>
+    static void Spawner(string name, System.Type script, GameObject[] objects, Transform camera)
+    {
+        Component spawner = Make(name, null, script).GetComponent(script.Name);
+        Set(spawner, "_Objects", objects);
+        Set(spawner, "_CameraTransForm", camera);
+    }
+
     static GameObject[] Many(int count, System.Func<int, GameObject> make)
     {
         var list = new GameObject[count];
@@ -118,18 +126,10 @@ public static partial class Scenes
         CoinController coins = Make("Coins", null, typeof(CoinController)).GetComponent<CoinController>();
         Set(coins, "_CoinObject", coin);
         coins._CameraTransForm = camera.transform;
-        ObjectController hazards = Make("Obstacles", null, typeof(ObjectController)).GetComponent<ObjectController>();
-        hazards._Objects = obstacles;
-        hazards._CameraTransForm = camera.transform;
-        FuelController cans = Make("FuelCans", null, typeof(FuelController)).GetComponent<FuelController>();
-        cans._Objects = fuel;
-        cans._CameraTransForm = camera.transform;
-        HealthController kits = Make("HealthKits", null, typeof(HealthController)).GetComponent<HealthController>();
-        kits._Objects = health;
-        kits._CameraTransForm = camera.transform;
-        MiddelObjectsContoller scenery = Make("Scenery", null, typeof(MiddelObjectsContoller)).GetComponent<MiddelObjectsContoller>();
-        scenery._Objects = middle;
-        scenery._CameraTransForm = camera.transform;
+        Spawner("Obstacles", typeof(ObjectController), obstacles, camera.transform);
+        Spawner("FuelCans", typeof(FuelController), fuel, camera.transform);
+        Spawner("HealthKits", typeof(HealthController), health, camera.transform);
+        Spawner("Scenery", typeof(MiddelObjectsContoller), middle, camera.transform);
 
         FuelMeter meter = Make("FuelMeter", null, typeof(FuelMeter)).GetComponent<FuelMeter>();
         meter.speedometer_main_tex = Texture("GamePlay/fuel/meter");
