@@ -2,7 +2,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-public class AndroidTests
+public class AndroidTests : Checked
 {
     class Caller : MonoBehaviour { }
 

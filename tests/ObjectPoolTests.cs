@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-public class ObjectPoolTests
+public class ObjectPoolTests : Checked
 {
     [Fact]
     public void ARecycledSegmentIsReusedNotMadeAgain()

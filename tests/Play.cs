@@ -85,9 +85,15 @@ static class Play
     }
 }
 
-/// <summary>A test whose scripts must throw nothing (the engine logs and survives what they throw).</summary>
+/// <summary>
+/// A test whose scripts must throw nothing (the engine logs and survives what they throw). The
+/// game's servers are unreachable unless the test starts the stand-in: its requests go to a closed
+/// local port, never out to the network.
+/// </summary>
 public abstract class Checked : IDisposable
 {
+    protected Checked() { Environment.SetEnvironmentVariable("HTTP_PROXY", "http://127.0.0.1:9"); }
+
     public void Dispose() { Assert.Empty(Host.Errors); }
 }
 
