@@ -90,7 +90,7 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.DeclaringType == typeof(Transform) || f.DeclaringType == typeof(Object) || f.Name == "gameObject") continue;
+                    if (f.DeclaringType == typeof(Transform) || f.DeclaringType == typeof(MonoBehaviour)) continue;
                     object value = f.GetValue(from);
                     if (value != null && map.TryGetValue(value, out object mapped)) value = mapped;
                     else if (value is Array array && !(value is string) && array.Rank == 1)
