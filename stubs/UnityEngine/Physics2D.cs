@@ -115,7 +115,9 @@ namespace UnityEngine
                 if (body != null && !body.destroyed) bodies.Add(body);
                 foreach (Collider2D c in g.GetComponents<Collider2D>()) if (c.enabled && !c.isTrigger) colliders.Add(c);
             }
-            foreach (Rigidbody2D body in bodies) Move(body, dt, colliders);
+            var statics = new List<Rect>();
+            foreach (Collider2D c in colliders) if (c.Body == null) statics.Add(c.Box);
+            foreach (Rigidbody2D body in bodies) Move(body, dt, colliders, statics);
             Touching(colliders);
         }
 
@@ -126,7 +128,7 @@ namespace UnityEngine
             return false;
         }
 
-        private static void Move(Rigidbody2D body, float dt, List<Collider2D> colliders)
+        private static void Move(Rigidbody2D body, float dt, List<Collider2D> colliders, List<Rect> statics)
         {
             if (body.isKinematic || UnderAnotherBody(body)) return;
             bool driven = false;
@@ -145,7 +147,7 @@ namespace UnityEngine
             body.transform.position = new Vector3(p.x + body.velocity.x * dt, p.y + body.velocity.y * dt, p.z);
             bool turns = !body.freezeRotation && (c & RigidbodyConstraints2D.FreezeRotation) == 0;
             if (turns) body.rotation += body.angularVelocity * dt;
-            body.grounded = Rest(body, colliders);
+            body.grounded = Rest(body, colliders, statics);
             if (body.grounded && turns)
             {
                 body.angularVelocity *= 0.5f;
@@ -159,8 +161,8 @@ namespace UnityEngine
             return false;
         }
 
-        /// <summary>Lifts a falling body out of any static collider it sank into: true when it stands.</summary>
-        private static bool Rest(Rigidbody2D body, List<Collider2D> colliders)
+        /// <summary>Lifts a falling body out of any static box it sank into: true when it stands.</summary>
+        private static bool Rest(Rigidbody2D body, List<Collider2D> colliders, List<Rect> statics)
         {
             if (body.velocity.y > 0) return false;
             float lift = 0;
@@ -169,10 +171,8 @@ namespace UnityEngine
             {
                 if (!Within(own.transform, body.transform)) continue;
                 Rect a = own.Box;
-                foreach (Collider2D other in colliders)
+                foreach (Rect b in statics)
                 {
-                    if (other.Body != null) continue;
-                    Rect b = other.Box;
                     if (Overlap(a, b) && a.y + a.height / 2 > b.y + b.height / 2)
                     {
                         standing = true;
@@ -195,13 +195,18 @@ namespace UnityEngine
         private static void Touching(List<Collider2D> colliders)
         {
             var now = new HashSet<(Collider2D, Collider2D)>();
+            var owners = new Rigidbody2D[colliders.Count];
+            var boxes = new Rect[colliders.Count];
+            for (int i = 0; i < colliders.Count; i++)
+            {
+                owners[i] = colliders[i].Body;
+                boxes[i] = colliders[i].Box;
+            }
             for (int i = 0; i < colliders.Count; i++)
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
-                    Collider2D a = colliders[i], b = colliders[j];
-                    Rigidbody2D ab = a.Body, bb = b.Body;
-                    if (ab == bb || (ab == null && bb == null)) continue;
-                    if (Overlap(a.Box, b.Box)) now.Add((a, b));
+                    if (owners[i] == owners[j] || (owners[i] == null && owners[j] == null)) continue;
+                    if (Overlap(boxes[i], boxes[j])) now.Add((colliders[i], colliders[j]));
                 }
             foreach (var pair in now) Tell(pair, contacts.Contains(pair) ? "OnCollisionStay2D" : "OnCollisionEnter2D");
             foreach (var pair in contacts)
