@@ -83,9 +83,10 @@ public class GoogleBannerAdd {
 				mBannerView.LoadAd(new AdRequest.Builder().Build());
 			}
 			mBannerView.Show();
-		}else{
+		}else if(mShownBanner == null){
+			// The banner is looked up once a screen: a scene change destroys it, and then it is null.
 			BannerAddImp banner = Object.FindObjectOfType<BannerAddImp>();
-			if(banner != null && banner != mShownBanner){
+			if(banner != null){
 				banner.SetXAndY(mPosition == AdPosition.Top, BANNER_WIDTH, BANNER_HEIGHT, true);
 				mShownBanner = banner;
 			}
