@@ -101,12 +101,7 @@ public class AdTests : Online
     /// <summary>The game-over screen, its frame ad up.</summary>
     static StringWriter GameOver(int count)
     {
-        StringWriter log = Play.Start();
-        Play.Go("frames 2");
-        InitializeAddHandler.addFetchingCount = count;
-        GameModel._GameState = GameModel.GameState.GameStateGameOver;
-        Host.LoadScene("GameOver");
-        return log;
+        return Play.ToGameOver(() => InitializeAddHandler.addFetchingCount = count);
     }
 
     [Fact]

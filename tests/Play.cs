@@ -58,6 +58,17 @@ static class Play
         return log;
     }
 
+    /// <summary>From a fresh start straight to the game-over screen, its frame ad up; setup runs first.</summary>
+    public static StringWriter ToGameOver(Action setup = null)
+    {
+        StringWriter log = Start();
+        Go("frames 2");
+        if (setup != null) setup();
+        GameModel._GameState = GameModel.GameState.GameStateGameOver;
+        Host.LoadScene("GameOver");
+        return log;
+    }
+
     private static object Copy(object value)
     {
         if (value is Array a) return a.Clone();

@@ -27,10 +27,7 @@ public class ScoreRulesTests : Online
     [Fact]
     public void TheGameOverScreenReadsOnlyTheLeader()
     {
-        Play.Start();
-        Play.Go("frames 2");
-        GameModel._GameState = GameModel.GameState.GameStateGameOver;
-        Host.LoadScene("GameOver");
+        Play.ToGameOver();
         Play.Go("frames 3");
         Play.TapDrawn("Add/x");
         Object.FindObjectOfType<GameOver>().GetAllNameScoreAndCountry("li_na#South_Korea#987<br/>bo#Peru#5<br/>");
@@ -42,14 +39,13 @@ public class ScoreRulesTests : Online
     public void TheAlertIsWordedByTheReturnedRank()
     {
         for (int i = 0; i < 10; i++) Assert.NotEmpty(new WWW(ScoreScene.GetScoreLink() + "&Name=top_" + i + "&Country=Peru&Score=" + (1000 + i)).text);
-        Play.Start();
-        Play.Go("frames 2");
-        PlayerPrefs.SetString("PlayerName", "Eve");
-        PlayerPrefs.SetString("Country", "Other");
-        GameModel._DistanceMileStone = 5;
-        GameModel._Coins = 0;
-        GameModel._GameState = GameModel.GameState.GameStateGameOver;
-        Host.LoadScene("GameOver");
+        Play.ToGameOver(() =>
+        {
+            PlayerPrefs.SetString("PlayerName", "Eve");
+            PlayerPrefs.SetString("Country", "Other");
+            GameModel._DistanceMileStone = 5;
+            GameModel._Coins = 0;
+        });
         Play.Go("frames 3");
         Play.TapDrawn("Add/x");
         Play.TapDrawn("gameover/Buttons/Submit");

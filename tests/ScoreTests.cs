@@ -16,15 +16,14 @@ public class ScoreTests : Online
     /// <summary>The game-over screen after a run of the given totals, its frame ad closed.</summary>
     static StringWriter GameOverAfter(int distance, int coins, int airTime, System.Action prefs = null)
     {
-        StringWriter log = Play.Start();
-        Play.Go("frames 2");
-        if (prefs != null) prefs();
-        GameModel._DistanceMileStone = distance;
-        GameModel._Coins = coins;
-        GameModel._mAirTime = airTime;
-        GameModel._Fuel = 0.5f;
-        GameModel._GameState = GameModel.GameState.GameStateGameOver;
-        Host.LoadScene("GameOver");
+        StringWriter log = Play.ToGameOver(() =>
+        {
+            if (prefs != null) prefs();
+            GameModel._DistanceMileStone = distance;
+            GameModel._Coins = coins;
+            GameModel._mAirTime = airTime;
+            GameModel._Fuel = 0.5f;
+        });
         Play.Go("frames 3");
         Play.TapDrawn("Add/x");
         Play.Go("frames 5");
