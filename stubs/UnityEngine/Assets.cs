@@ -9,7 +9,7 @@ using System.IO;
 
 namespace UnityEngine
 {
-    public enum TextureFormat { ARGB32 = 5, RGBA32 = 4, DXT1 = 10 }
+    public enum TextureFormat { DXT1 = 10 }
 
     public class Texture : Object
     {
@@ -162,7 +162,6 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float pitch = 1f;
-        public float volume = 1f;
         public bool isPlaying { get; private set; }
 
         public void Play()

@@ -137,7 +137,6 @@ namespace UnityEngine
         {
             get { return !destroyed && activeSelfValue && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
         }
-        public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
         internal bool InScene { get { return registered && !destroyed; } }
 
         public void SetActive(bool value)
