@@ -1,7 +1,8 @@
 /*
  * The GamePlay scene and its prefabs: ten cars, 93 road segments (ten routes' slices), coins,
  * fuel cans, health kits, obstacles and the route's scenery. Sizes are in world units: a road
- * segment is 10 long with its top at y = -1, a car stands on it with its wheels.
+ * segment is 10 long (longer where TrackCollection leaves room for it) with its top at y = -1, a
+ * car stands on it with its wheels.
  */
 using UnityEngine;
 
@@ -10,6 +11,15 @@ public static partial class Scenes
     /// <summary>Where each route's slice of road prefabs starts, and its first gap (TrackCollection).</summary>
     static readonly int[] RouteStart = { 0, 10, 20, 29, 37, 47, 55, 64, 74, 84 };
     static readonly float[] RouteFirstGap = { 26.2f, -62.05f, -3.5f, 58.8f, 18.5f, 18.5f, 4.7f, -2.9f, -47.3f + 6.8f, 55.25f };
+    static readonly int[] RouteEnd = { 9, 20, 29, 37, 47, 55, 64, 74, 83, 93 };
+    /// <summary>
+    /// The length of templates Length-2 and Length-3 by GameModel._PathSelected. Where RecycleTrack
+    /// adds a gap before and after such a template, its centre stands 10 plus that gap from each
+    /// neighbour's (10 plus both gaps when two follow each other), so it reaches 5 plus the larger
+    /// gap each way.
+    /// </summary>
+    static readonly float[] SecondLastLength = { 10, 20.08f, 10, 20.4f, 20, 10, 10, 19.8f, 19.8f, 20.1f };
+    static readonly float[] ThirdLastLength = { 10, 20.08f, 10, 10, 20, 10, 10, 19.8f, 10, 10 };
     public const float RoadTop = -1f;
 
     static GameObject Box(string name, string tag, float x, float y, float width, float height, params System.Type[] components)
@@ -79,6 +89,21 @@ public static partial class Scenes
         Set(spawner, "_CameraTransForm", camera);
     }
 
+    /// <summary>
+    /// Route 9's loop piece, the template 2 that TrackCollection forces there: the two halves of
+    /// the loop's path, above the road, which LeftCircle and RightCircle switch between solid and
+    /// trigger. The piece's own road stays solid.
+    /// </summary>
+    static void Loop(GameObject road)
+    {
+        Collider2D up = Child(Box("LoopPath1", "Path", 0, 0, 5, 1), road.transform, -2.5f, 6).GetComponent<Collider2D>();
+        Collider2D down = Child(Box("LoopPath2", "Path", 0, 0, 5, 1), road.transform, 2.5f, 6).GetComponent<Collider2D>();
+        road.AddComponent<LeftCircle>()._PathCollider1 = up;
+        RightCircle right = road.AddComponent<RightCircle>();
+        right._PathCollider1 = up;
+        right._PathCollider2 = down;
+    }
+
     static GameObject[] Many(int count, System.Func<int, GameObject> make)
     {
         var list = new GameObject[count];
@@ -98,7 +123,10 @@ public static partial class Scenes
             {
                 int route = System.Array.FindLastIndex(RouteStart, start => start <= i);
                 float x = i == RouteStart[route] ? -RouteFirstGap[route] : 0;
-                return Box("Road" + i, "Track", x, RoadTop - 0.5f, 10, 1, typeof(Track));
+                float length = i == RouteEnd[route] - 2 ? SecondLastLength[route] : i == RouteEnd[route] - 3 ? ThirdLastLength[route] : 10;
+                GameObject road = Box("Road" + i, "Track", x, RoadTop - 0.5f, length, 1, typeof(Track));
+                if (i == RouteStart[8] + 2) Loop(road);
+                return road;
             });
             coin = Box("Coin", "Coin", 0, RoadTop + 1, 0.5f, 0.5f, typeof(Rigidbody2D), typeof(AudioSource), typeof(SpriteRenderer), typeof(CoinsAnnimation));
             coin.GetComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.FreezePosition;
@@ -139,5 +167,6 @@ public static partial class Scenes
         GameObject back = Make("ScrollingBackground", null, typeof(Renderer), typeof(scroll));
         back.GetComponent<scroll>().mCity = Make("City", null);
         Make("Sky", null, typeof(SpriteRenderer), typeof(ChangeSky));
+        Make("Galaxy", null, typeof(SpriteRenderer), typeof(galaxyrotation));
     }
 }

@@ -74,6 +74,39 @@ public class DrivingRulesTests : Checked
     }
 
     [Fact]
+    public void GapCorrectedPiecesReachTheirNeighbours()
+    {
+        DrivingTests.Drive(route: 1, drums: false);
+        var road = Object.FindObjectOfType<TrackCollection>();
+        var live = GameManager.Instance.AllocatedTrackList;
+        for (int call = 0; call < 60; call++)
+        {
+            road.RecycleTrack();
+            Transform before = live[live.Count - 2].transform, after = live[live.Count - 1].transform;
+            float reach = (before.GetComponent<Collider2D>().size.x + after.GetComponent<Collider2D>().size.x) / 2;
+            Assert.True(after.position.x - before.position.x <= reach + 0.01f, before.name + " to " + after.name);
+        }
+    }
+
+    [Fact]
+    public void TheLoopPieceSwitchesItsPathCollidersAsTheCarPassesOverIt()
+    {
+        DrivingTests.Drive(route: 8, drums: false);
+        RightCircle loop = null;
+        for (int i = 0; loop == null && i < 50; i++)
+        {
+            DrivingTests.Race(10);
+            loop = GameManager.Instance.AllocatedTrackList.Select(t => t.GetComponent<RightCircle>()).FirstOrDefault(c => c != null && c.transform.position.x > Car.transform.position.x + 10);
+        }
+        Assert.NotNull(loop);
+        Assert.True(loop._PathCollider2.isTrigger);
+        while (Car.transform.position.x < loop.transform.position.x + 15) DrivingTests.Race(10);
+        Assert.False(loop._PathCollider2.isTrigger);
+        Assert.False(loop._PathCollider1.isTrigger);
+        Assert.True(Car.transform.position.y > Scenes.RoadTop);
+    }
+
+    [Fact]
     public void DistanceCountsWholeUnitsForwardAndBackwardSteps()
     {
         DrivingTests.Drive(drums: false);

@@ -23,7 +23,7 @@ public class DrivingTests : Checked
     internal static GameObject Car { get { return GameObject.FindGameObjectWithTag("CarBody"); } }
 
     /// <summary>Race held for the given frames, with the hazards kept from ending the run.</summary>
-    static void Race(int frames) { Keep("hold 700 440 10", frames); }
+    internal static void Race(int frames) { Keep("hold 700 440 10", frames); }
 
     static void Keep(string command, int frames)
     {
