@@ -403,6 +403,7 @@ public class SubmitScore : MonoBehaviour
 					mButtonOk           .HandleInput ();
 					if(Input.GetKeyDown (KeyCode.Escape))
 					{
+						GameModel._GameState = GameModel.GameState.GameMenu;
 						Application.LoadLevel ("MainMenu");
 					}
 				}

@@ -69,6 +69,17 @@ static class Play
         return log;
     }
 
+    /// <summary>From a fresh start to the game-over screen (setup first): its frame ad closed, Submit, the popup's submit.</summary>
+    public static void SubmitFromGameOver(Action setup)
+    {
+        ToGameOver(setup);
+        Go("frames 3");
+        TapDrawn("Add/x");
+        TapDrawn("gameover/Buttons/Submit");
+        TapDrawn("SubmitPopUp/submit");
+        Go("frames 2");
+    }
+
     private static object Copy(object value)
     {
         if (value is Array a) return a.Clone();

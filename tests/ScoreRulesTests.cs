@@ -38,28 +38,17 @@ public class ScoreRulesTests : Online
     [Fact]
     public void TheAlertIsWordedByTheReturnedRank()
     {
-        for (int i = 0; i < 10; i++) Assert.NotEmpty(new WWW(ScoreScene.GetScoreLink() + "&Name=top_" + i + "&Country=Peru&Score=" + (1000 + i)).text);
-        Play.ToGameOver(() =>
+        for (int i = 0; i < 10; i++) ScoreTests.Send("top_" + i, "Peru", 1000 + i);
+        System.Action<int> eve = distance => Play.SubmitFromGameOver(() =>
         {
             PlayerPrefs.SetString("PlayerName", "Eve");
             PlayerPrefs.SetString("Country", "Other");
-            GameModel._DistanceMileStone = 5;
+            GameModel._DistanceMileStone = distance;
             GameModel._Coins = 0;
         });
-        Play.Go("frames 3");
-        Play.TapDrawn("Add/x");
-        Play.TapDrawn("gameover/Buttons/Submit");
-        Play.TapDrawn("SubmitPopUp/submit");
-        Play.Go("frames 2");
+        eve(5);
         Assert.True(Shows("Hello! \n\nEve ,\nTop 9 from Peru\nhas highest score 1009.\nNow its your turn :)"));
-
-        GameModel._DistanceMileStone = 5000;
-        Play.TapDrawn("SubmitPopUp/ok");
-        Play.Go("frames 3");
-        Play.TapDrawn("Add/x");
-        Play.TapDrawn("gameover/Buttons/Submit");
-        Play.TapDrawn("SubmitPopUp/submit");
-        Play.Go("frames 2");
+        eve(5000);
         Assert.True(Shows("Hello! \n\nEve! you have highest\n\nscore in the World."));
     }
 }

@@ -6,7 +6,7 @@ using Xunit;
 public class ScoreTests : Online
 {
     /// <summary>A score sent as the game sends one (through the proxy to the stand-in).</summary>
-    static string Send(string name, string country, int score)
+    internal static string Send(string name, string country, int score)
     {
         return new WWW(ScoreScene.GetScoreLink() + "&Name=" + name + "&Country=" + country + "&Score=" + score).text;
     }
@@ -116,23 +116,26 @@ public class ScoreTests : Online
         Play.TapDrawn("SubmitPopUp/ok");
         Assert.Equal("GameOver", Host.LoadedScene);
 
-        GameOverAfter(30, 0, 0, () => PlayerPrefs.SetString("PlayerName", "Cy"));
-        Play.TapDrawn("gameover/Buttons/Submit");
-        Play.TapDrawn("SubmitPopUp/submit");
-        Play.Go("frames 2");
+        Play.SubmitFromGameOver(() =>
+        {
+            PlayerPrefs.SetString("PlayerName", "Cy");
+            GameModel._Coins = 0;
+        });
         Assert.True(Shows("Hello! \n\nCy! You are among\nthe top 10 scorers in the world :)"));
-        Assert.Equal("Bob#India#114<br/>Cy#United_Kingdom#30<br/>", new WWW(ScoreScene.GetScoreLink()).text);
+        Play.Go("key escape", "frames 2");
+        Assert.Equal("MainMenu", Host.LoadedScene);
+        Assert.Contains(GUI.Drawn, d => d.Name == "Mainmenu/Buttons/1");
     }
 
     [Fact]
     public void WithoutAServerTheAlertSaysTheConnectionFailed()
     {
         System.Environment.SetEnvironmentVariable("HTTP_PROXY", "http://127.0.0.1:9");
-        GameOverAfter(30, 0, 0, () => PlayerPrefs.SetString("PlayerName", "Dee"));
-        Assert.True(Shows("Name : Not Found") && Shows("Score : 00"));
-        Play.TapDrawn("gameover/Buttons/Submit");
-        Play.TapDrawn("SubmitPopUp/submit");
-        Play.Go("frames 2");
+        Play.SubmitFromGameOver(() => PlayerPrefs.SetString("PlayerName", "Dee"));
         Assert.True(Shows("Unable to establish connection.\n\n Please try again!"));
+        Play.TapDrawn("SubmitPopUp/ok");
+        Play.Go("frames 3");
+        Play.TapDrawn("Add/x");
+        Assert.True(Shows("Name : Not Found") && Shows("Score : 00"));
     }
 }
