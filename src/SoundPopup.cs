@@ -140,7 +140,6 @@ public class SoundPopup : MonoBehaviour
             {
 				mButtonSoundOk.HandleInput();
                 mButtonSoundNo.HandleInput();
-                mAddButton.HandleInput();
                 // Escape here turns both sounds on without leaving the popup.
                 if(Input.GetKeyDown(KeyCode.Escape))
                 {
@@ -178,7 +177,6 @@ public class SoundPopup : MonoBehaviour
 				GUI.DrawTexture(_RectPopup,_TexturePopup);
 			    mButtonSoundOk.OnGui();
 			    mButtonSoundNo.OnGui();
-			    mAddButton.OnGui();
             }
             else
             {

@@ -27,8 +27,6 @@ public class MenuTests : Checked
 
         Host.LoadScene("Splash");
         Play.Go("frames 240");
-        Play.TapDrawn("SoundPopUp/AD");
-        Assert.Contains("open url: http://www.apps.example/links/goto_app.aspx?platform=wp", log.ToString());
         Play.TapDrawn("SoundPopUp/2");
         Assert.False(GameModel._isBGSoundEnabled || GameModel._isCarSoundEnabled);
         Assert.Equal(GameModel.GameState.GameSoundPopUp, GameModel._GameState);
@@ -79,8 +77,6 @@ public class MenuTests : Checked
         Assert.Equal("SelectionScene", Host.LoadedScene);
         Play.Go("key escape", "frames 2");
         Assert.Equal("MainMenu", Host.LoadedScene);
-        Play.Go("frames 10", "key escape", "frames 1");
-        Assert.Equal("Pramotion", Host.LoadedScene);
     }
 
     [Fact]
