@@ -48,9 +48,6 @@ public static partial class Scenes
         movement.centerOfMass = Child(new GameObject("CenterOfMass"), body.transform, 0, -0.2f).transform;
         movement.rearWheel = Child(Box("RearWheel", "Wheel", 0, 0, 1, 1, typeof(Rigidbody2D), typeof(WheelJump)), body.transform, -0.8f, -0.4f).transform;
         movement.frontWheel = Child(Box("FrontWheel", "Wheel", 0, 0, 1, 1, typeof(Rigidbody2D), typeof(WheelJump)), body.transform, 0.8f, -0.4f).transform;
-        WheelJoint2D[] joints = body.GetComponents<WheelJoint2D>();
-        joints[0].connectedBody = movement.rearWheel.GetComponent<Rigidbody2D>();
-        joints[1].connectedBody = movement.frontWheel.GetComponent<Rigidbody2D>();
         GameObject head = Child(Box("Head", null, 0, 0, 0.4f, 0.4f, typeof(Rigidbody2D), typeof(HeadControll)), body.transform, -0.2f, 0.6f);
         head.GetComponent<HeadControll>().centerOfMass = Child(new GameObject("HeadCenter"), head.transform, 0, 0).transform;
         string[] emitters = { "Smoke1", "Smoke2", "Smoke3", "Sparkle1", "Sparkle2", "Dust" };

@@ -117,12 +117,18 @@ public class GoogleInterstitialAdd {
 		if(mInterstitial != null)
 			mInterstitial.Destroy();
 		mInterstitial = new InterstitialAd(AD_UNIT_ID);
-		mInterstitial.AdLoaded += (sender, args) => _isGoogleInterstitialLoaded = true;
-		mInterstitial.AdClosed += (sender, args) => {
-			if(mCallBack != null)
-				mCallBack.closedCallBack();
-		};
+		mInterstitial.AdLoaded += HandleAdLoaded;
+		mInterstitial.AdClosed += HandleAdClosed;
 		mInterstitial.LoadAd(new AdRequest.Builder().Build());
+	}
+
+	private void HandleAdLoaded(object sender, System.EventArgs args){
+		_isGoogleInterstitialLoaded = true;
+	}
+
+	private void HandleAdClosed(object sender, System.EventArgs args){
+		if(mCallBack != null)
+			mCallBack.closedCallBack();
 	}
 
 	public void ShowInterstitialAd(){

@@ -26,7 +26,6 @@ public static class ObjectPool
 		T obj = null;
 		if (pooledObjects.TryGetValue(prefab, out list))
 		{
-			list.RemoveAll(item => item == null);
 			if (list.Count > 0)
 			{
 				obj = (T)list[0];

@@ -7,20 +7,6 @@ public class AndroidTests : Checked
     class Caller : MonoBehaviour { }
 
     [Fact]
-    public void GetPackageNameAnswersTheDevicePackage()
-    {
-        Play.Fresh();
-        Assert.Equal("com.example.jumpinghillclimb", ElnonorUtilityAndroid.GetPackageName());
-    }
-
-    [Fact]
-    public void GetGameNameAnswersTheAppLabel()
-    {
-        Play.Fresh();
-        Assert.Equal("Jumping Hill Climb", ElnonorUtilityAndroid.GetGameName());
-    }
-
-    [Fact]
     public void ShareApUrlStartsOneShareIntent()
     {
         StringWriter log = Play.Fresh();

@@ -12,10 +12,7 @@ namespace GoogleMobileAds.Api
 {
     public class AdSize
     {
-        public static readonly AdSize Banner = new AdSize(320, 50);
-        public int Width { get; private set; }
-        public int Height { get; private set; }
-        public AdSize(int width, int height) { Width = width; Height = height; }
+        public static readonly AdSize Banner = new AdSize();
     }
 
     public class AdRequest
@@ -39,7 +36,6 @@ namespace GoogleMobileAds.Api
         public void LoadAd(AdRequest request) { client.LoadAd(request); }
         public void Show() { client.ShowBannerView(); }
         public void Hide() { client.HideBannerView(); }
-        public void Destroy() { client.DestroyBannerView(); }
 
         void IAdListener.FireAdLoaded() { }
         void IAdListener.FireAdFailedToLoad(string message) { }

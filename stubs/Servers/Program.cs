@@ -3,8 +3,10 @@
  * program on 127.0.0.1 that answers the paths the game asks for, in the formats its parsers read.
  * The game keeps its own URLs; HTTP_PROXY=http://127.0.0.1:PORT sends them here.
  * Settings: STANDIN_PORT (default 5080), STANDIN_COUNTRY (the country it answers for the caller).
- * The ad answers name images and click pages back on the same host names; the large banner's
- * image and click ending turn with the request's count, so each of the game's branches comes up.
+ * The ad answers name images back on the same host names (blank PNG files kept in images/ beside
+ * the server, and a small GIF); the game opens their click URLs with Application.OpenURL. The large
+ * banner's image and click ending turn with the request's count, so each of the game's branches
+ * comes up.
  */
 using System;
 using System.Collections.Generic;
@@ -36,7 +38,7 @@ namespace Servers
             app.MapGet("/score/TopTenScore.aspx", (HttpRequest r) => scores.Answer(r.Query, country));
             app.MapGet("/CountryFlag/Getflag.aspx", (HttpRequest r) =>
                 "http://" + r.Host + "/CountryFlag/flags/" + Uri.EscapeDataString(r.Query["country"].ToString()) + ".png");
-            app.MapGet("/CountryFlag/flags/{name}", () => Results.Bytes(Images.Png(84, 56), "image/png"));
+            app.MapGet("/CountryFlag/flags/{name}", () => Results.Bytes(Images.Png("flag.png"), "image/png"));
             var ads = new Ads();
             app.MapGet("/adsserver/android/get_elnonor_ads_android.aspx", (HttpRequest r) => ads.Banner("http://" + r.Host));
             app.MapGet("/adsserver/android/get_largebanner_android.aspx", (HttpRequest r) => ads.Large("http://" + r.Host, r.Query["count"]));
@@ -44,8 +46,7 @@ namespace Servers
             app.MapGet("/adsserver/shortads/wp/exitads/images/request_exit_ads_v1.php", (HttpRequest r) => ads.Exit("http://" + r.Host, r.Query["max_frame"]));
             app.MapGet("/ads/{file}", (string file) => file.EndsWith(".gif")
                 ? Results.Bytes(file == "broken.gif" ? Images.BrokenGif : Images.Gif, "image/gif")
-                : Results.Bytes(Ads.Png(file), "image/png"));
-            app.MapGet("/click/{page}", (string page) => "clicked " + page);
+                : Results.Bytes(Images.Png(file), "image/png"));
             return app;
         }
     }
@@ -104,14 +105,6 @@ namespace Servers
             int frames = Math.Min(2, int.TryParse(maxFrame, out int m) ? m : 2);
             return host + "/ads/exit.png" + string.Concat(Enumerable.Range(1, frames).Select(i => "#" + host + "/click/exit" + i));
         }
-
-        public static byte[] Png(string file)
-        {
-            if (file.StartsWith("banner")) return Images.Png(480, 75);
-            if (file.StartsWith("large")) return Images.Png(480, 300);
-            if (file.StartsWith("exit")) return Images.Png(800, 480);
-            return Images.Png(40, 40);
-        }
     }
 
     /// <summary>Blank placeholder images.</summary>
@@ -132,56 +125,10 @@ namespace Servers
 
         private static byte[] Concat(params byte[][] parts) { return parts.SelectMany(p => p).ToArray(); }
 
-        public static byte[] Png(int width, int height)
+        /// <summary>One of the blank PNG files in images/ beside the server.</summary>
+        public static byte[] Png(string file)
         {
-            var raw = new List<byte>();
-            for (int y = 0; y < height; y++) { raw.Add(0); raw.AddRange(new byte[width * 4]); }
-            var png = new List<byte> { 0x89, (byte)'P', (byte)'N', (byte)'G', 13, 10, 26, 10 };
-            byte[] header = new byte[13];
-            BigEndian(header, 0, width);
-            BigEndian(header, 4, height);
-            header[8] = 8;
-            header[9] = 6;
-            Chunk(png, "IHDR", header);
-            Chunk(png, "IDAT", Deflate(raw.ToArray()));
-            Chunk(png, "IEND", new byte[0]);
-            return png.ToArray();
-        }
-
-        private static byte[] Deflate(byte[] data)
-        {
-            var output = new System.IO.MemoryStream();
-            using (var z = new System.IO.Compression.ZLibStream(output, System.IO.Compression.CompressionLevel.Optimal, true)) z.Write(data, 0, data.Length);
-            return output.ToArray();
-        }
-
-        private static void BigEndian(byte[] b, int at, int value)
-        {
-            b[at] = (byte)(value >> 24); b[at + 1] = (byte)(value >> 16); b[at + 2] = (byte)(value >> 8); b[at + 3] = (byte)value;
-        }
-
-        private static uint Crc32(byte[] data)
-        {
-            uint crc = 0xFFFFFFFF;
-            foreach (byte b in data)
-            {
-                crc ^= b;
-                for (int k = 0; k < 8; k++) crc = (crc & 1) != 0 ? (crc >> 1) ^ 0xEDB88320 : crc >> 1;
-            }
-            return ~crc;
-        }
-
-        private static void Chunk(List<byte> png, string type, byte[] data)
-        {
-            byte[] head = new byte[4];
-            BigEndian(head, 0, data.Length);
-            png.AddRange(head);
-            byte[] body = new byte[4 + data.Length];
-            System.Text.Encoding.ASCII.GetBytes(type).CopyTo(body, 0);
-            data.CopyTo(body, 4);
-            png.AddRange(body);
-            BigEndian(head, 0, (int)Crc32(body));
-            png.AddRange(head);
+            return System.IO.File.ReadAllBytes(System.IO.Path.Combine(AppContext.BaseDirectory, "images", System.IO.Path.GetFileName(file)));
         }
     }
 }

@@ -46,10 +46,8 @@ namespace UnityEngine
     public static class Resources
     {
         private static readonly Dictionary<(string, Type), Object> cache = new Dictionary<(string, Type), Object>();
-        private static readonly string[] textExtensions = { ".txt", ".csv", ".json", ".xml", ".bytes" };
-
-        /// <summary>The Resources folder; beside the program unless the host points elsewhere.</summary>
-        public static string Root = Path.Combine(AppContext.BaseDirectory, "Resources");
+        /// <summary>The Resources folder, beside the program.</summary>
+        private static readonly string Root = Path.Combine(AppContext.BaseDirectory, "Resources");
 
         public static Object Load(string path) { return Load(path, typeof(Object)); }
 
@@ -65,17 +63,9 @@ namespace UnityEngine
                 Texture2D texture = ReadPng(png, path);
                 asset = systemTypeInstance == typeof(Sprite) ? new Sprite { name = path, texture = texture } : (Object)texture;
             }
-            else
+            else if (systemTypeInstance == typeof(TextAsset) && File.Exists(Path.Combine(Root, path + ".txt")))
             {
-                foreach (string ext in textExtensions)
-                {
-                    string file = Path.Combine(Root, path + ext);
-                    if (File.Exists(file) && (systemTypeInstance == typeof(TextAsset) || systemTypeInstance == typeof(Object)))
-                    {
-                        asset = new TextAsset { name = path, text = File.ReadAllText(file) };
-                        break;
-                    }
-                }
+                asset = new TextAsset { name = path, text = File.ReadAllText(Path.Combine(Root, path + ".txt")) };
             }
             return cache[(path, systemTypeInstance)] = asset;
         }
@@ -88,23 +78,11 @@ namespace UnityEngine
             return texture;
         }
 
-        /// <summary>Reads a PNG or JPEG's size from its header; null for anything else.</summary>
+        /// <summary>Reads a PNG's size from its header; null for anything else.</summary>
         internal static Texture2D Decode(byte[] bytes)
         {
             if (bytes.Length > 24 && bytes[0] == 0x89 && bytes[1] == (byte)'P' && bytes[2] == (byte)'N' && bytes[3] == (byte)'G')
                 return new Texture2D(BigEndian(bytes, 16), BigEndian(bytes, 20)) { data = bytes };
-            if (bytes.Length > 4 && bytes[0] == 0xFF && bytes[1] == 0xD8)
-            {
-                for (int i = 2; i + 9 < bytes.Length;)
-                {
-                    if (bytes[i] != 0xFF) { i++; continue; }
-                    byte marker = bytes[i + 1];
-                    int length = (bytes[i + 2] << 8) | bytes[i + 3];
-                    if (marker >= 0xC0 && marker <= 0xC3)
-                        return new Texture2D((bytes[i + 7] << 8) | bytes[i + 8], (bytes[i + 5] << 8) | bytes[i + 6]) { data = bytes };
-                    i += 2 + length;
-                }
-            }
             return null;
         }
 
@@ -115,16 +93,13 @@ namespace UnityEngine
     {
         public Texture mainTexture;
         public Vector2 mainTextureOffset;
-        public Color color = Color.white;
-        private readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
-        public void SetColor(string propertyName, Color value) { colors[propertyName] = value; }
+        public void SetColor(string propertyName, Color value) { }
     }
 
     public class Renderer : Component
     {
-        public bool enabled = true;
         public Material[] materials = { new Material() };
-        public Material material { get { return materials[0]; } set { materials[0] = value; } }
+        public Material material { get { return materials[0]; } }
     }
 
     public class SpriteRenderer : Renderer

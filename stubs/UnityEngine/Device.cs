@@ -28,7 +28,7 @@ namespace UnityEngine
         /// <summary>A client through the proxy that HTTP_PROXY names now (none without it).</summary>
         private static HttpClient Client()
         {
-            string proxy = Environment.GetEnvironmentVariable("HTTP_PROXY") ?? Environment.GetEnvironmentVariable("http_proxy") ?? "";
+            string proxy = Environment.GetEnvironmentVariable("HTTP_PROXY") ?? "";
             lock (clients)
             {
                 if (!clients.TryGetValue(proxy, out HttpClient client))

@@ -10,11 +10,10 @@ namespace UnityEngine
 {
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
-    public enum KeyCode { None = 0, Escape = 27 }
+    public enum KeyCode { Escape = 27 }
 
     public struct Touch
     {
-        public int fingerId;
         public Vector2 position;
         public Vector2 deltaPosition;
         public float deltaTime;
@@ -47,7 +46,7 @@ namespace UnityEngine
 
         internal static void EndFrame()
         {
-            if (touch.HasValue && (touch.Value.phase == TouchPhase.Ended || touch.Value.phase == TouchPhase.Canceled)) touch = null;
+            if (touch.HasValue && touch.Value.phase == TouchPhase.Ended) touch = null;
             escape = false;
         }
 
@@ -108,11 +107,9 @@ namespace UnityEngine
         }
 
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static int GetInt(string key) { return GetInt(key, 0); }
-        public static int GetInt(string key, int defaultValue) { return Values.TryGetValue(key, out string v) && int.TryParse(v, out int i) ? i : defaultValue; }
+        public static int GetInt(string key) { return Values.TryGetValue(key, out string v) && int.TryParse(v, out int i) ? i : 0; }
         public static void SetInt(string key, int value) { Set(key, value.ToString()); }
-        public static string GetString(string key) { return GetString(key, ""); }
-        public static string GetString(string key, string defaultValue) { return Values.TryGetValue(key, out string v) ? v : defaultValue; }
+        public static string GetString(string key) { return Values.TryGetValue(key, out string v) ? v : ""; }
         public static void SetString(string key, string value) { Set(key, value); }
     }
 }

@@ -23,7 +23,6 @@ namespace UnityEngine
     public struct JointMotor2D
     {
         public float motorSpeed;
-        public float maxMotorTorque;
     }
 
     public class Rigidbody2D : Component
@@ -34,7 +33,6 @@ namespace UnityEngine
         public bool freezeRotation;
         public float inertia = 1f;
         public Vector2 centerOfMass;
-        public float gravityScale = 1f;
         public RigidbodyConstraints2D constraints;
         internal bool grounded;
 
@@ -57,7 +55,6 @@ namespace UnityEngine
     {
         public bool isTrigger;
         public Vector2 size = new Vector2(1, 1);
-        public Vector2 offset;
 
         internal Rect Box
         {
@@ -65,7 +62,7 @@ namespace UnityEngine
             {
                 Vector3 s = transform.lossyScale, p = transform.position;
                 float w = Math.Abs(size.x * s.x), h = Math.Abs(size.y * s.y);
-                return new Rect(p.x + offset.x * s.x - w / 2, p.y + offset.y * s.y - h / 2, w, h);
+                return new Rect(p.x - w / 2, p.y - h / 2, w, h);
             }
         }
 
@@ -86,8 +83,6 @@ namespace UnityEngine
     public class WheelJoint2D : Behaviour
     {
         public JointMotor2D motor;
-        public bool useMotor = true;
-        public Rigidbody2D connectedBody;
     }
 
     public class Collision2D
@@ -133,14 +128,14 @@ namespace UnityEngine
             if (body.isKinematic || UnderAnotherBody(body)) return;
             bool driven = false;
             foreach (WheelJoint2D joint in body.GetComponents<WheelJoint2D>())
-                if (joint.enabled && joint.useMotor && body.grounded)
+                if (joint.enabled && body.grounded)
                 {
                     body.velocity.x = -joint.motor.motorSpeed * Mathf.PI / 180f * WheelRadius;
                     driven = true;
                 }
             if (body.grounded && !driven) body.velocity.x *= 0.98f;
             RigidbodyConstraints2D c = body.constraints;
-            if ((c & RigidbodyConstraints2D.FreezePositionY) == 0) body.velocity.y -= Gravity * body.gravityScale * dt;
+            if ((c & RigidbodyConstraints2D.FreezePositionY) == 0) body.velocity.y -= Gravity * dt;
             if ((c & RigidbodyConstraints2D.FreezePositionX) != 0) body.velocity.x = 0;
             if ((c & RigidbodyConstraints2D.FreezePositionY) != 0) body.velocity.y = 0;
             Vector3 p = body.transform.position;

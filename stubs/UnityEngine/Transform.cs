@@ -14,7 +14,7 @@ namespace UnityEngine
         public Vector3 localScale = Vector3.one;
         private float localAngle;
 
-        public Transform parent { get { return parentValue; } set { SetParent(value); } }
+        public Transform parent { get { return parentValue; } }
         internal Transform Root { get { return parentValue == null ? this : parentValue.Root; } }
 
         public void SetParent(Transform newParent)
@@ -43,7 +43,6 @@ namespace UnityEngine
         public Vector3 localEulerAngles
         {
             get { return new Vector3(0, 0, Mathf.Repeat(localAngle, 360f)); }
-            set { localAngle = value.z; }
         }
 
         public Vector3 eulerAngles

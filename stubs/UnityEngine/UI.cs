@@ -24,10 +24,8 @@ namespace UnityEngine.EventSystems
 
 namespace UnityEngine.SceneManagement
 {
-    public static class SceneManager
-    {
-        public static void LoadScene(string sceneName) { Application.LoadLevel(sceneName); }
-    }
+    /// <summary>Slection.cs names this namespace and calls nothing in it; a type keeps the namespace.</summary>
+    public static class SceneManager { }
 }
 
 namespace UnityEngine.UI
