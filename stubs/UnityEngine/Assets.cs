@@ -57,15 +57,15 @@ namespace UnityEngine
         {
             if (cache.TryGetValue((path, systemTypeInstance), out Object cached)) return cached;
             Object asset = null;
-            string png = Path.Combine(Root, path + ".png");
+            string png = Path.Combine(Root, path + ".png"), txt = Path.Combine(Root, path + ".txt");
             if (File.Exists(png) && systemTypeInstance != typeof(TextAsset))
             {
                 Texture2D texture = ReadPng(png, path);
                 asset = systemTypeInstance == typeof(Sprite) ? new Sprite { name = path, texture = texture } : (Object)texture;
             }
-            else if (systemTypeInstance == typeof(TextAsset) && File.Exists(Path.Combine(Root, path + ".txt")))
+            else if (systemTypeInstance == typeof(TextAsset) && File.Exists(txt))
             {
-                asset = new TextAsset { name = path, text = File.ReadAllText(Path.Combine(Root, path + ".txt")) };
+                asset = new TextAsset { name = path, text = File.ReadAllText(txt) };
             }
             return cache[(path, systemTypeInstance)] = asset;
         }
