@@ -17,6 +17,7 @@ public class AddFullFrame : MonoBehaviour, GoogleCallBack
 	private string mImageDownLodedUrl;
 	private string mBannerClickurl;
 	private static Texture2D mBannerTexture=null;
+	private static Texture2D mDownLoadedBannerTexture=null;
 	public static Texture2D TextureFrameBanner
 	{
 		get{return mBannerTexture;}
@@ -228,7 +229,7 @@ public class AddFullFrame : MonoBehaviour, GoogleCallBack
 		}
 	}
 	
-	void FixedUpdate()
+	void Update()
 	{
 		
 		if(isSHowingFrameAdd)
@@ -498,7 +499,7 @@ public class AddFullFrame : MonoBehaviour, GoogleCallBack
 					_ImageUrl2 = InitializeAddHandler._WrapperAddImageUrl[1].Substring(0,mLenghtOfImageUrl2);
 				}
 				Debug.Log("suburl"+_ImageUrl2);
-				url = url + "&imageurll2="+WWW.EscapeURL(_ImageUrl2);
+				url = url + "&imageurl2="+WWW.EscapeURL(_ImageUrl2);
 			}
 			else
 			{
@@ -595,12 +596,17 @@ public class AddFullFrame : MonoBehaviour, GoogleCallBack
 				
 				if(BannerTexture.width < 30 && BannerTexture.height < 30)
 				{
+					Destroy(BannerTexture);
 					_isAddGif = true;
 					_gifAnimation.LoadGifClipByUrl(www.url);
 				}
 				else
 				{
-					mBannerTexture = BannerTexture;
+					if(mDownLoadedBannerTexture != null)
+					{
+						Destroy(mDownLoadedBannerTexture);
+					}
+					mBannerTexture = mDownLoadedBannerTexture = BannerTexture;
 					_isAddGif = false;
 				}
 				SetSizeOfBanner();
@@ -653,7 +659,7 @@ public class AddFullFrame : MonoBehaviour, GoogleCallBack
 					mBannerClickurl = mImageClickUrlDownLoded.Substring(0,mImageClickUrlDownLoded.Length - 4);
 					string[] clickEvent1 = new string[1]{"#_#"};
 					string[] mStrUrl=mBannerClickurl.Split(clickEvent1,StringSplitOptions.RemoveEmptyEntries);
-					Application.OpenURL("sms: "+mStrUrl[0]);
+					Application.OpenURL("sms:"+mStrUrl[0]);
 					
 				}
 				else

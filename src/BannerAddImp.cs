@@ -10,6 +10,7 @@ public class BannerAddImp  : MonoBehaviour
 	
 
 	private static Texture2D mBannerTexture;
+	private static Texture2D mDownLoadedBannerTexture;
 	private Texture2D mDownLoadedTexture;
 	
 	
@@ -165,7 +166,7 @@ public class BannerAddImp  : MonoBehaviour
 		}
 	}
 
-	private void FixedUpdate()
+	private void Update()
 	{
 		if(!InitializeAddHandler.mIsApplicationFullVersion && !InitializeAddHandler._isAddRequestFromGoogle && InitializeAddHandler.mIsAddsAtBanner)
 		{
@@ -392,7 +393,11 @@ public class BannerAddImp  : MonoBehaviour
 		    }
 		    else
 		    {
-		    	mBannerTexture=www.texture;
+		    	if(mDownLoadedBannerTexture!=null)
+		    	{
+		    		Destroy(mDownLoadedBannerTexture);
+		    	}
+		    	mBannerTexture=mDownLoadedBannerTexture=www.texture;
 		    	_isAddGif=false;
 		    }
 		    mCurrentProviderUrl=mCurrentProvider;
@@ -417,6 +422,10 @@ public class BannerAddImp  : MonoBehaviour
         yield return www;
 		if (www.error == null)
 		{
+		  if(mDownLoadedTexture!=null)
+		  {
+		  	Destroy(mDownLoadedTexture);
+		  }
 		  mDownLoadedTexture=www.texture;
 		}
 		
@@ -527,7 +536,7 @@ public class BannerAddImp  : MonoBehaviour
 				mImageClickUrl=mImageClickUrl.Substring(0,mImageClickUrl.Length-4);
 				string[] str={"#_#"};
                 string[] strings= mImageClickUrl.Split(str,StringSplitOptions.RemoveEmptyEntries);
-				Application.OpenURL("sms: "+ strings[0]);
+				Application.OpenURL("sms:"+ strings[0]);
 			 }
 			 else
 			 {

@@ -8,6 +8,7 @@ public class WrapperAddScript : MonoBehaviour {
 	private GuiButton mButtonSkip;
 	
 	private Texture2D 	mBannerTexture;
+	private Texture2D 	mDownLoadedTexture;
 	private Texture2D 	mTextureDot;
 	private string 		mImageSHownUrl;
 	private string 		mImageDownLodedUrl;
@@ -211,7 +212,7 @@ public class WrapperAddScript : MonoBehaviour {
 		
 	}
 	
-	void FixedUpdate()
+	void Update()
 	{
 		UpdateGifAnimation();
 		
@@ -707,8 +708,12 @@ public class WrapperAddScript : MonoBehaviour {
 	    // check for errors
 	    if (www.error == null)
 	    {
+			if(mDownLoadedTexture != null)
+			{
+				Destroy(mDownLoadedTexture);
+			}
 			
-			mBannerTexture								=	www.texture;
+			mBannerTexture								=	mDownLoadedTexture	=	www.texture;
 			
 			
 			if(mBannerTexture.width < 30 && mBannerTexture.height < 30)
@@ -785,7 +790,7 @@ public class WrapperAddScript : MonoBehaviour {
 				var allurl						=	mBannerClickurl.Split(separators, StringSplitOptions.RemoveEmptyEntries);
 				
 				
-				Application.OpenURL("sms: "+allurl[0]);
+				Application.OpenURL("sms:"+allurl[0]);
 			}	
 			else
 			{

@@ -57,7 +57,7 @@ public class AdTests : Online
 
     [Theory]
     [InlineData(1, "open url: tel://5550100")]
-    [InlineData(6, "open url: sms: 5550100")]
+    [InlineData(6, "open url: sms:5550100")]
     [InlineData(3, "open url: " + Server + "/click/large")]
     public void ABannerTapOpensItsClickUrlByItsEnding(int count, string opened)
     {
@@ -114,9 +114,13 @@ public class AdTests : Online
         Assert.True(Drew("http://ads.example/ads/large.png"));
         Play.Go("tap 400 240");
         Assert.Contains("open url: http://ads.example/click/large", log.ToString());
+        Texture2D shown = AddFullFrame.TextureFrameBanner;
         Play.TapDrawn("Add/x");
         Assert.Contains("count=4", log.ToString());
         Assert.True(Drew("gameover/Background"));
+        InitializeAddHandler.addFetchingCount = 6;
+        Play.Go("frames 610");
+        Assert.True(shown == null && AddFullFrame.TextureFrameBanner != null);
 
         GameOver(3);
         Play.Go("frames 2", "key escape", "frames 1");
