@@ -334,13 +334,14 @@ public class GameOver : MonoBehaviour {
 			{
 
 				string retstr = www.text;
-				_isFlagGet = false;
+				_isFlagGet = true;
 				GetFlagTextureFromServer(retstr);
 		
 			} else {
 					Debug.Log("WWW Error: " + www.error);	
 				
 			} 
+			www.Dispose();
 
 		}
 		private void GetFlagTextureFromServer(string str){
@@ -362,6 +363,7 @@ public class GameOver : MonoBehaviour {
 					{
 						Debug.Log("WWW Error: " + www.error);
 					}
+					www.Dispose();
 			}
 		#endregion
 		
@@ -464,7 +466,7 @@ public class GameOver : MonoBehaviour {
 		public string maxString12(string str){
 						
 			if(str.Length > 12)
-							return str.Substring(0,13) + "..";
+							return str.Substring(0,12) + "..";
 			
 					return str;
 		}

@@ -219,7 +219,7 @@ public class ScoreScene : MonoBehaviour
 
                 string tempPlayerName = FirstCharToUpper(_PlayerName);
 
-                tempPlayerName = maxString12(_PlayerName);
+                tempPlayerName = maxString12(tempPlayerName);
 
                 GUI.Label(new Rect(ScaleX(528), ScaleY(352), ScaleX(200), ScaleY(60)), "<color=White>Name : " + maxString12(tempPlayerName) + "</color>", FontScore);
                 
@@ -531,6 +531,7 @@ public class ScoreScene : MonoBehaviour
         {
             Debug.Log("WWW Error: " + www.error);
         }
+        www.Dispose();
     }
 
     private void GetFlagTextureFromServer(string str)
@@ -558,6 +559,7 @@ public class ScoreScene : MonoBehaviour
         {
             Debug.Log("WWW Error: " + www.error);
         }
+        www.Dispose();
     }
 
     private string FirstCharToUpper(string input)
@@ -583,7 +585,7 @@ public class ScoreScene : MonoBehaviour
     {
         if (str.Length > 12)
         {
-            return str.Substring(0, 13) + "..";
+            return str.Substring(0, 12) + "..";
         }
         else
         {

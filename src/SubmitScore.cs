@@ -257,7 +257,7 @@ public class SubmitScore : MonoBehaviour
 				_str = "Try again";
 				if(mCountry == "other" || mCountry == "Not Found" || mCountry == "OTHER" || mCountry == "Other")
 				{
-					_AlertMessege = maxString12 (RemoveSpaceAndOtherSymbol (FirstCharToUpper (mPlayerName))) + " has highest score " + mScore + ".\nNow its your turn :)";
+					_AlertMessege = maxString12 (RemoveSpaceAndOtherSymbol (FirstCharToUpper (mName))) + " has highest score " + mScore + ".\nNow its your turn :)";
 				}
 				else
 				{
@@ -276,7 +276,7 @@ public class SubmitScore : MonoBehaviour
 	{
 		if(str.Length > 12)
 		{
-			return str.Substring(0,13) + "..";
+			return str.Substring(0,12) + "..";
 		}
 		else
 		{
@@ -471,6 +471,7 @@ public class SubmitScore : MonoBehaviour
 		{
 			print ("WWW Error: " + www.error);
 		}    
+		www.Dispose ();
 	}
 
 	private void GetFlagTextureFromServer (string str)
@@ -494,6 +495,7 @@ public class SubmitScore : MonoBehaviour
 		{
 			print ("WWW Error: " + www.error);
 		}    
+		www.Dispose ();
 	}
 
 
@@ -525,6 +527,7 @@ public class SubmitScore : MonoBehaviour
 		{
 			print ("WWW Error: " + www.error);
 		} 
+		www.Dispose ();
 	}
 
 #endregion

@@ -72,6 +72,10 @@ public class ScoreTests : Online
         Assert.True(Shows("DISTANCE : 061m") && Shows("COIN : 014") && Shows("AIR TIME : 001") && Shows("TOTAL SCORE : 114"));
         Assert.True(Shows("Name : Ann lee") && Shows("Country : India") && Shows("Score : 300"));
         Assert.Contains(GUI.Drawn, d => d.Name == "http://www.scores.example/CountryFlag/flags/India.png".Replace("www.scores", "flags"));
+        var flag = typeof(GameOver).GetField("mFlagThumbnail", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+        object shown = flag.GetValue(Object.FindObjectOfType<GameOver>());
+        Play.Go("frames 10");
+        Assert.Same(shown, flag.GetValue(Object.FindObjectOfType<GameOver>()));
 
         Play.TapDrawn("gameover/Buttons/Rate-Us");
         Assert.Contains(GUI.Drawn, d => d.Name == "rateus/bg");
@@ -90,7 +94,7 @@ public class ScoreTests : Online
         GameOverAfter(61, 14, 1);
         Play.TapDrawn("gameover/Buttons/Submit");
         Play.Go("frames 2");
-        Assert.True(Shows("Not Found") && Shows("United Kingdo.."));
+        Assert.True(Shows("Not Found") && Shows("United Kingd.."));
         Assert.Contains(GUI.Drawn, d => d.Name == "http://www.scores.example/CountryFlag/flags/United_Kingdom.png");
         Assert.Equal("United Kingdom", PlayerPrefs.GetString("Country"));
 
