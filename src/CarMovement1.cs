@@ -46,11 +46,11 @@ public class CarMovement1 : MonoBehaviour {
 	
 	
 	void Start(){
-		// Emitters are addressed by index: every one except the last (the last two when path 7) is
+		// Emitters are addressed by index: every one except the last (the last two for car 7) is
 		// switched off here.
 		_Particle=GetComponentsInChildren<ParticleEmitter>();
 		
-		if(GameModel._PathSelected==7)
+		if(GameModel._CarSelected==7)
 		{
 			for(int i=0;i<_Particle.Length-2;i++)
 				_Particle[i].emit=false;
@@ -257,9 +257,10 @@ public class CarMovement1 : MonoBehaviour {
 				_Particle[4].emit=false;
 			}
 		}else if(GameModel._GameState == GameModel.GameState.GameStatePaused){
-			if(GameModel._PathSelected==7)
+			if(GameModel._CarSelected==7)
 			{
 				_Particle[_Particle.Length-1].minEmission=0;
+				_Particle[_Particle.Length-1].maxEmission=0;
 				_Particle[_Particle.Length-2].minEmission=0;
 				_Particle[_Particle.Length-2].maxEmission=0;
 			}

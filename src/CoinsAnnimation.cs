@@ -27,10 +27,10 @@ public class CoinsAnnimation : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if (_mImg < _mSprite.Length-1) {
+        if (_mImg < _mSprite.Length) {
             _mImg++;
         }
-        if (_mSprite.Length-2 == _mImg) {
+        if (_mSprite.Length == _mImg) {
             _mImg = 0;
         }
         _mRend[0].sprite = _mSprite[_mImg];

@@ -84,7 +84,7 @@ public class ElnonorUtilityAndroid {
 	public static IEnumerator ShareAppUrlHandler()
 	{
 		string subject = "Game for You";
-		string body = "Hi! sharing you awesome game " + GetGameName() + ". https://market://details?id=" + GetPackageName();
+		string body = "Hi! sharing you awesome game " + GetGameName() + ". market://details?id=" + GetPackageName();
 		mIsProcessing = true;
 		yield return new WaitForEndOfFrame();
 		if(!Application.isEditor)

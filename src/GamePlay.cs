@@ -318,7 +318,7 @@ public class GamePlay : MonoBehaviour
                 _mGameOverSound = true;
                 GetComponent<AudioSource>().PlayOneShot(_GamePlaySound[1], 0.3f);
             }
-            if (_mGameOverWaitConter > 100)
+            if (_mGameOverWaitConter == 101)
             {
                 int tempEarnedCoins = PlayerPrefs.GetInt("TotalCoins");
                 PlayerPrefs.SetInt("TotalCoins", GameModel._Coins + tempEarnedCoins);

@@ -52,11 +52,19 @@ public class GuiButton  {
 
 		public GuiButton(Texture2D normal, Texture2D pressed, Rect rect, int buttonId){
 
+						_ButtonNormal	= normal;
+						_ButtonPressed 	= pressed;
+						ButtonId		= buttonId;
+						_RectButton 	= rect;
 		}
 
 
 		public GuiButton(Texture2D normal, Texture2D pressed, float x, float y, float width, float height, int buttonId){
 
+						_ButtonNormal	= normal;
+						_ButtonPressed 	= pressed;
+						ButtonId		= buttonId;
+						_RectButton 	= new Rect (ScaleX(x), ScaleY(y), ScaleX(width), ScaleY(height));
 		}
 
 
@@ -80,7 +88,7 @@ public class GuiButton  {
 
 					_ButtonNormal 	= normal;
 					ButtonId 		= buttonId;
-					_RectButton 	=  new Rect();
+					_RectButton 	=  new Rect (ScaleX(x), ScaleY(y), ScaleX(_ButtonNormal.width), ScaleY(_ButtonNormal.height));
 		
 				}
 		public GuiButton(Texture2D normal, Rect rect, int buttonId){
@@ -95,7 +103,7 @@ public class GuiButton  {
 
 					_ButtonNormal	= normal;
 					ButtonId 		= buttonId;
-					_RectButton 	=  new Rect();
+					_RectButton 	=  new Rect (ScaleX(x), ScaleY(y), ScaleX(width), ScaleY(height));
 		
 		}
 			

@@ -129,16 +129,16 @@ public class Mainmenu : MonoBehaviour {
 				X = Screen.width + mMenuButton[i].Width;
 			}else if(i == 3){
 				Y = Screen.height ;
-				X = ScaleY(98);
+				X = ScaleX(98);
 			}else if(i == 4){
 				Y = Screen.height ;
-				X = ScaleY(178);
+				X = ScaleX(178);
 			}else if(i == 5){
 				Y =  Screen.height ;
-				X = ScaleY(258);
+				X = ScaleX(258);
 			}else{
 				Y =  Screen.height ;
-				X = ScaleY(18);
+				X = ScaleX(18);
 			}
 			
 			mMenuButton[i].X = X;
@@ -264,7 +264,7 @@ public class Mainmenu : MonoBehaviour {
 					if(mMenuButton[6].Y>ScaleY(389))
 						mMenuButton[6].Y -= ScaleY(20);
 					else{
-						_MoveScoreBtn = false;
+						_MoveShareBtn = false;
 					}					
 					if(mMenuButton[6].Y  <Screen.height-mMenuButton[6].Height/2)
 						_MoveHelpBtn = true;

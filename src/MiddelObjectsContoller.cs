@@ -23,7 +23,7 @@ public class MiddelObjectsContoller : MonoBehaviour {
 	private int _maxIndex;
 	void Awake(){  
 		
-		if(GameModel._PathSelected != 9)
+		if(GameModel._PathSelected != 9 && GameModel._PathSelected != 6)
 		{
 			Destroy(this);
 			

@@ -161,7 +161,8 @@ public class ObjectController : MonoBehaviour {
 		if(GameModel._RemoveNegObj)
 		{
 			GameModel._RemoveNegObj = false;
-		  RemoveLastObject();
+			if(_CreatedObject.Count > 0)
+				RemoveLastObject();
 		}
 	}
 	private void RemoveLastObject()

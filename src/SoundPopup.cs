@@ -3,7 +3,7 @@
  * GameSoundPopUp. Start loads textures, scales the popup and its two buttons from an 800x480
  * layout to the screen, and wires both buttons to ButtonClicked. A choice writes the sound flags
  * into GameModel. ShowRateUsPopup then uses a counter kept in PlayerPrefs under "rate" to either
- * switch to the rate popup or move the state to GameMenu. FixedUpdate routes input, and OnGUI
+ * switch to the rate popup or move the state to GameMenu. Update routes input, and OnGUI
  * draws, to the sound popup or the rate popup depending on IsRateUsShow.
  */
 using UnityEngine;
@@ -69,9 +69,8 @@ public class SoundPopup : MonoBehaviour
     private void SetAddButton()
     {
         mAddButton = new GuiButton("SoundPopUp/AD", 0.0f, 0.0f, ADD_BUTTON_ID);
-        // Centres horizontally: both the screen width and the button width pass through ScaleX
-        // before their difference is halved.
-        mAddButton.X = (ScaleX((float)Screen.width) - ScaleX(mAddButton.Width)) / 2.0f;
+        // Centres horizontally: the button width is already scaled to the screen.
+        mAddButton.X = (Screen.width - mAddButton.Width) / 2.0f;
         mAddButton.Y = ScaleY(10.0f);
         mAddButton.ButtonPressedEvent +=new GuiButton.ButtonPressed(Add_ButtonPressedEvent);
     }
@@ -132,7 +131,7 @@ public class SoundPopup : MonoBehaviour
 		}
 	}
 	
-	private void FixedUpdate()
+	private void Update()
 	{
         if(GameModel._GameState == GameModel.GameState.GameSoundPopUp)
         {

@@ -16,7 +16,7 @@ public class AndroidTests : Checked
         Host.Frames(2);
         string text = log.ToString();
         Assert.Single(text.Split('\n'), line => line.StartsWith("intent:"));
-        Assert.Contains("android.intent.extra.TEXT=Hi! sharing you awesome game Jumping Hill Climb. https://market://details?id=com.example.jumpinghillclimb", text);
+        Assert.Contains("android.intent.extra.TEXT=Hi! sharing you awesome game Jumping Hill Climb. market://details?id=com.example.jumpinghillclimb", text);
         Assert.DoesNotContain("couldn't be started", text);
         ElnonorUtilityAndroid.ShareApUrl(caller);
         Host.Frame();

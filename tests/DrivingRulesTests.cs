@@ -107,6 +107,17 @@ public class DrivingRulesTests : Checked
     }
 
     [Fact]
+    public void Routes7And10PlaceTheirOwnScenery()
+    {
+        DrivingTests.Drive(route: 6, drums: false);
+        Assert.Contains(GUI.Drawn, d => d.Text == "middleobj 2");
+        DrivingTests.Drive(route: 9, drums: false);
+        Assert.Contains(GUI.Drawn, d => d.Text == "middleobj 2");
+        DrivingTests.Drive(route: 0, drums: false);
+        Assert.Null(Object.FindObjectOfType<MiddelObjectsContoller>());
+    }
+
+    [Fact]
     public void DistanceCountsWholeUnitsForwardAndBackwardSteps()
     {
         DrivingTests.Drive(drums: false);

@@ -213,7 +213,10 @@ public class DrivingTests : Checked
         Play.Go("frames 3");
         Assert.True(Play.Drawn("gameover/1").y > first.y);
         Assert.Contains("sound: once game-over", log.ToString());
-        Play.Go("frames 100");
+        Play.Go("frames 90");
+        GamePlay play = Object.FindObjectOfType<GamePlay>();
+        for (int tick = 0; tick < 15; tick++) Host.Send(play, "FixedUpdate");   // a slow frame's fixed steps
+        Play.Go("frames 1");
         Assert.Equal("GameOver", Host.LoadedScene);
         Assert.True(GameModel._Coins >= 12);
         Assert.Equal(100 + GameModel._Coins, PlayerPrefs.GetInt("TotalCoins"));
