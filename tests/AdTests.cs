@@ -107,16 +107,16 @@ public class AdTests : Online
     [Fact]
     public void TheFrameAdOnGameOver()
     {
-        StringWriter log = GameOver(3);
+        StringWriter log = GameOver(0);
         Play.Go("frames 1");
         Assert.True(Drew("Add/framelandscape") && Drew("Add/baner") && Drew("Add/x"));
         Play.Go("frames 2");
         Assert.True(Drew("http://ads.example/ads/large.png"));
         Play.Go("tap 400 240");
-        Assert.Contains("open url: http://ads.example/click/large", log.ToString());
+        Assert.Contains("open url: http://ads.example/click/large" + System.Environment.NewLine, log.ToString());
         Texture2D shown = AddFullFrame.TextureFrameBanner;
         Play.TapDrawn("Add/x");
-        Assert.Contains("count=4", log.ToString());
+        Assert.Contains("count=1", log.ToString());
         Assert.True(Drew("gameover/Background"));
         InitializeAddHandler.addFetchingCount = 6;
         Play.Go("frames 610");
