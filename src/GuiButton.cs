@@ -50,21 +50,15 @@ public class GuiButton  {
 				_RectButton 	= new Rect (ScaleX(x), ScaleY(y), ScaleX(_ButtonNormal.width), ScaleY(_ButtonNormal.height));
 	}
 
-		public GuiButton(Texture2D normal, Texture2D pressed, Rect rect, int buttonId){
+		public GuiButton(Texture2D normal, Texture2D pressed, Rect rect, int buttonId) : this(normal, rect, buttonId){
 
-						_ButtonNormal	= normal;
 						_ButtonPressed 	= pressed;
-						ButtonId		= buttonId;
-						_RectButton 	= rect;
 		}
 
 
-		public GuiButton(Texture2D normal, Texture2D pressed, float x, float y, float width, float height, int buttonId){
+		public GuiButton(Texture2D normal, Texture2D pressed, float x, float y, float width, float height, int buttonId) : this(normal, x, y, width, height, buttonId){
 
-						_ButtonNormal	= normal;
 						_ButtonPressed 	= pressed;
-						ButtonId		= buttonId;
-						_RectButton 	= new Rect (ScaleX(x), ScaleY(y), ScaleX(width), ScaleY(height));
 		}
 
 
