@@ -269,7 +269,7 @@ public class AddFullFrame : MonoBehaviour, GoogleCallBack
 					else
 					{
 						_isAddGif = false;
-						mBannerTexture = (Texture2D)_TextureDefaultAdd;
+						mBannerTexture = _TextureDefaultAdd;
 						mImageClickUrlDownLoded = "http://ads.example/UC.ASPX?type=2";
 					}
 				}

@@ -448,7 +448,7 @@ public class GameOver : MonoBehaviour {
 				if(!string.IsNullOrEmpty(input))
 				{
 					
-					var retStr =  	input.Substring(0,1).ToString().ToUpper()+ input.Substring(1,input.Length - 1);
+					var retStr =  	input.Substring(0,1).ToUpper()+ input.Substring(1,input.Length - 1);
 					return retStr;
 				}
 			else 

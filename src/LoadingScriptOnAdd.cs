@@ -113,7 +113,7 @@ public class LoadingScriptOnAdd : MonoBehaviour {
 	}
 	
 	float ScaleX(float x){
-		float fScaledFactor = ((float)Screen.width - 800.0f) / 800.0f * 100.0f;
+		float fScaledFactor = (Screen.width - 800.0f) / 800.0f * 100.0f;
 		float fScaled = x * fScaledFactor / 100.0f;
 		return x + fScaled;
 		
@@ -121,7 +121,7 @@ public class LoadingScriptOnAdd : MonoBehaviour {
 	
 	float ScaleY(float y){
 		
-		float fScaledFactor = ((float)Screen.height - 480.0f) / 480.0f * 100.0f;
+		float fScaledFactor = (Screen.height - 480.0f) / 480.0f * 100.0f;
 		float fScaled = y * fScaledFactor / 100.0f;
 		return y + fScaled;
 		

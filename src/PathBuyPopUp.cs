@@ -26,10 +26,10 @@ public class PathBuyPopUp
         this.BlackTexture = new Texture2D(1, 1);
         this.BlackTexture.SetPixel(0, 0, Color.black);
         this.BlackTexture.Apply();
-        float popUpWidth = this.ScaleX((float) this.mTextureUnlockPopUp[0].width);
-        float popUpHeight = this.ScaleY((float) this.mTextureUnlockPopUp[0].height);
-        float x = ((float) Screen.width - popUpWidth) / 2f;
-        float y = ((float) Screen.height - popUpHeight) / 2f;
+        float popUpWidth = this.ScaleX(this.mTextureUnlockPopUp[0].width);
+        float popUpHeight = this.ScaleY(this.mTextureUnlockPopUp[0].height);
+        float x = (Screen.width - popUpWidth) / 2f;
+        float y = (Screen.height - popUpHeight) / 2f;
         this.mRectUnLockPopUp = new Rect(x, y, popUpWidth, popUpHeight);
         this.LoadButton();
     }
@@ -73,7 +73,7 @@ public class PathBuyPopUp
         {
             Color color = GUI.color;
             GUI.color = new Color(color.r, color.g, color.b, 0.8f);
-            GUI.DrawTexture(new Rect(0f, 0f, (float) Screen.width, (float) Screen.height), this.BlackTexture);
+            GUI.DrawTexture(new Rect(0f, 0f, Screen.width, Screen.height), this.BlackTexture);
             GUI.color = color;
             if (!this._mSufficientCoins)
             {
@@ -117,12 +117,12 @@ public class PathBuyPopUp
             {
                 if (i == 0)
                 {
-                    posX = (((float) Screen.width) - this.UnLockPopUp[0].Width) / 2f;
+                    posX = (Screen.width - this.UnLockPopUp[0].Width) / 2f;
                     posY = this.ScaleY(300f);
                 }
                 else if (i == 1)
                 {
-                    posX = (((float) Screen.width) - this.UnLockPopUp[0].Width) / 2f;
+                    posX = (Screen.width - this.UnLockPopUp[0].Width) / 2f;
                     posY = this.ScaleY(300f);
                 }
                 this.UnLockPopUp[i].X = posX;
@@ -153,14 +153,14 @@ public class PathBuyPopUp
 
     private float ScaleX(float x)
     {
-        float percent = ((((float) Screen.width) - 800f) / 800f) * 100f;
+        float percent = ((Screen.width - 800f) / 800f) * 100f;
         float offset = (x * percent) / 100f;
         return (x + offset);
     }
 
     private float ScaleY(float y)
     {
-        float percent = ((((float) Screen.height) - 480f) / 480f) * 100f;
+        float percent = ((Screen.height - 480f) / 480f) * 100f;
         float offset = (y * percent) / 100f;
         return (y + offset);
     }
@@ -173,12 +173,12 @@ public class PathBuyPopUp
         {
             if (i == 0)
             {
-                posX = (((float) Screen.width) - this.UnLockPopUp[0].Width) / 2f;
+                posX = (Screen.width - this.UnLockPopUp[0].Width) / 2f;
                 posY = this.ScaleY(300f);
             }
             else if (i == 1)
             {
-                posX = (((float) Screen.width) - this.UnLockPopUp[0].Width) / 2f;
+                posX = (Screen.width - this.UnLockPopUp[0].Width) / 2f;
                 posY = this.ScaleY(300f);
             }
             this.UnLockPopUp[i].X = posX;

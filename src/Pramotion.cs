@@ -203,23 +203,23 @@ public class Pramotion : MonoBehaviour
  	    switch(mFrameRect.Length)
         {
         case 1:
-        	mFrameRect[0]=new Rect(0f,0f,(float)Screen.width,(float)Screen.height);
+        	mFrameRect[0]=new Rect(0f,0f,Screen.width,Screen.height);
         	break;
         case 2:
-        	mFrameRect[0]=new Rect(0f,0f,(float)(Screen.width),(float)(Screen.height/2)); 		   
-        	mFrameRect[1]=new Rect(0f,(float)(Screen.height/2),(float)(Screen.width),(float)(Screen.height/2));
+        	mFrameRect[0]=new Rect(0f,0f,Screen.width,Screen.height/2); 		   
+        	mFrameRect[1]=new Rect(0f,Screen.height/2,Screen.width,Screen.height/2);
         	break;
         
         case 3:
-        	mFrameRect[0]=new Rect(0f,0f,(float)(Screen.width),(float)(Screen.height/2)); 		   
-        	mFrameRect[1]=new Rect(0f,(float)(Screen.height/2),(float)(Screen.width),(float)(Screen.height/4));
-        	mFrameRect[2]=new Rect(0f,(float)(3*Screen.height/4),(float)(Screen.width),(float)(Screen.height/4));  		 
+        	mFrameRect[0]=new Rect(0f,0f,Screen.width,Screen.height/2); 		   
+        	mFrameRect[1]=new Rect(0f,Screen.height/2,Screen.width,Screen.height/4);
+        	mFrameRect[2]=new Rect(0f,3*Screen.height/4,Screen.width,Screen.height/4);  		 
         	break; 	
         case 4:
-        	mFrameRect[0]=new Rect(0f,0f,(float)(Screen.width),(float)(Screen.height/4));         	
-        	mFrameRect[1]=new Rect(0f,(float)(Screen.height/4),(float)(Screen.width),(float)(Screen.height/4));    		    		
-        	mFrameRect[2]=new Rect(0f,(float)(Screen.height/2),(float)(Screen.width),(float)(Screen.height/4));
-        	mFrameRect[3]=new Rect(0f,(float)(3*Screen.height/4),(float)(Screen.width),(float)(Screen.height/4));  		 
+        	mFrameRect[0]=new Rect(0f,0f,Screen.width,Screen.height/4);         	
+        	mFrameRect[1]=new Rect(0f,Screen.height/4,Screen.width,Screen.height/4);    		    		
+        	mFrameRect[2]=new Rect(0f,Screen.height/2,Screen.width,Screen.height/4);
+        	mFrameRect[3]=new Rect(0f,3*Screen.height/4,Screen.width,Screen.height/4);  		 
         	break;	
         	
         }
@@ -229,23 +229,23 @@ public class Pramotion : MonoBehaviour
  	    switch(mFrameRect.Length)
         {
         case 1:
-        	mFrameRect[0]=new Rect(0f,0f,(float)Screen.width,(float)Screen.height);
+        	mFrameRect[0]=new Rect(0f,0f,Screen.width,Screen.height);
         	break;
         case 2:
-        	mFrameRect[0]=new Rect(0f,0f,(float)(Screen.width/2),(float)(Screen.height)); 		   
-        	mFrameRect[1]=new Rect((float)(Screen.width/2),0f,(float)(Screen.width/2),(float)(Screen.height));
+        	mFrameRect[0]=new Rect(0f,0f,Screen.width/2,Screen.height); 		   
+        	mFrameRect[1]=new Rect(Screen.width/2,0f,Screen.width/2,Screen.height);
         	break;
         
         case 3:
-        	mFrameRect[0]=new Rect(0f,0f,(float)(Screen.width/2),(float)(Screen.height)); 		   
-        	mFrameRect[1]=new Rect((float)(Screen.width/2),0f,(float)(Screen.width/2),(float)(Screen.height/2));
-        	mFrameRect[2]=new Rect((float)(Screen.width/2),(float)(Screen.height/2),(float)(Screen.width/2),(float)(Screen.height/2));  		 
+        	mFrameRect[0]=new Rect(0f,0f,Screen.width/2,Screen.height); 		   
+        	mFrameRect[1]=new Rect(Screen.width/2,0f,Screen.width/2,Screen.height/2);
+        	mFrameRect[2]=new Rect(Screen.width/2,Screen.height/2,Screen.width/2,Screen.height/2);  		 
         	break; 	
         case 4:
-        	mFrameRect[0]=new Rect(0f,0f,(float)(Screen.width/2),(float)(Screen.height/2));         	
-        	mFrameRect[1]=new Rect(0f,(float)(Screen.height/2),(float)(Screen.width/2),(float)(Screen.height/2));    		    		
-        	mFrameRect[2]=new Rect((float)(Screen.width/2),0f,(float)(Screen.width/2),(float)(Screen.height/2));
-        	mFrameRect[3]=new Rect((float)(Screen.width/2),(float)(Screen.height/2),(float)(Screen.width/2),(float)(Screen.height/2));  		 
+        	mFrameRect[0]=new Rect(0f,0f,Screen.width/2,Screen.height/2);         	
+        	mFrameRect[1]=new Rect(0f,Screen.height/2,Screen.width/2,Screen.height/2);    		    		
+        	mFrameRect[2]=new Rect(Screen.width/2,0f,Screen.width/2,Screen.height/2);
+        	mFrameRect[3]=new Rect(Screen.width/2,Screen.height/2,Screen.width/2,Screen.height/2);  		 
         	break;	
         	
         }

@@ -12,7 +12,7 @@ public class Resize : MonoBehaviour {
 		float height = _sr.sprite.bounds.size.y;
 		
 		float worldScreenHeight = Camera.main.orthographicSize * 2.04f;
-		float worldScreenWidth = (float)(worldScreenHeight / Screen.height * Screen.width);
+		float worldScreenWidth = worldScreenHeight / Screen.height * Screen.width;
 		
 		Vector3 xWidth = transform.localScale;
 		xWidth.x = (worldScreenWidth) / (width);

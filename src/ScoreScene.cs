@@ -566,7 +566,7 @@ public class ScoreScene : MonoBehaviour
     {
         if (!string.IsNullOrEmpty(input))
         {
-            string str = input.Substring(0, 1).ToString().ToUpper() + input.Substring(1, input.Length - 1);
+            string str = input.Substring(0, 1).ToUpper() + input.Substring(1, input.Length - 1);
 
             return str;
         }

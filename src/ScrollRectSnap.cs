@@ -96,7 +96,7 @@ public class ScrollRectSnap : MonoBehaviour
 
     private void LerpToBttn(int position)
     {
-        float x = Mathf.Lerp(this.Panel.anchoredPosition.x, (float) position, Time.deltaTime * 20f);
+        float x = Mathf.Lerp(this.Panel.anchoredPosition.x, position, Time.deltaTime * 20f);
         this.Panel.anchoredPosition = new Vector2(x, this.Panel.anchoredPosition.y);
     }
 
@@ -111,14 +111,14 @@ public class ScrollRectSnap : MonoBehaviour
 
     public float ScaleX(float x)
     {
-        float percent = ((((float) Screen.width) - 800f) / 800f) * 100f;
+        float percent = ((Screen.width - 800f) / 800f) * 100f;
         float offset = (x * percent) / 100f;
         return (x + offset);
     }
 
     public float ScaleY(float y)
     {
-        float percent = ((((float) Screen.height) - 480f) / 480f) * 100f;
+        float percent = ((Screen.height - 480f) / 480f) * 100f;
         float offset = (y * percent) / 100f;
         return (y + offset);
     }

@@ -294,7 +294,7 @@ public class SubmitScore : MonoBehaviour
 	private string FirstCharToUpper(string input)
 	{
 		if (!string.IsNullOrEmpty(input))
-			return input.Substring(0, 1).ToString().ToUpper()+ input.Substring(1,input.Length -1);
+			return input.Substring(0, 1).ToUpper()+ input.Substring(1,input.Length -1);
 		return "Not Found";
 	}
 	
@@ -537,7 +537,7 @@ public class SubmitScore : MonoBehaviour
 
 	private float ScaleX (float x)
 	{
-		float OneUnit = (((float)Screen.width - 800.0f) / 800.0f) * 100;
+		float OneUnit = ((Screen.width - 800.0f) / 800.0f) * 100;
 		return x + (x * OneUnit / 100);
 	}
 	
@@ -545,7 +545,7 @@ public class SubmitScore : MonoBehaviour
 	private float ScaleY (float y)
 	{
 		
-		float OneUnit = (((float)Screen.height - 480.0f) / 480.0f) * 100;
+		float OneUnit = ((Screen.height - 480.0f) / 480.0f) * 100;
 		return y + (y * OneUnit / 100);
 	}
 #endregion

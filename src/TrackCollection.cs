@@ -462,7 +462,7 @@ public class TrackCollection : MonoBehaviour {
 	    // segments beyond the one the camera just passed.
 	    if(GameManager.Instance.AllocatedTrackList.Count > 4)
         {
-            if(_CameraTransfrom.position.x >= ((GameObject)GameManager.Instance.AllocatedTrackList[3]).transform.position.x)
+            if(_CameraTransfrom.position.x >= GameManager.Instance.AllocatedTrackList[3].transform.position.x)
             {
                 _StartPosition = _CameraTransfrom.position.x;
                 RecycleTrack();

@@ -813,16 +813,16 @@ public class WrapperAddScript : MonoBehaviour {
 	
 	float ScaleX(float x){
 		if(_ScreenWidth > _ScreenHeight)
-			return x * ((float)_ScreenWidth)/480f;
+			return x * _ScreenWidth/480f;
 		else
-			return x * ((float)_ScreenWidth)/800f;
+			return x * _ScreenWidth/800f;
 		
 	}
 	
 	float ScaleY(float y){
 		if(_ScreenWidth > _ScreenHeight)
-			return y * ((float)_ScreenHeight)/800f;
+			return y * _ScreenHeight/800f;
 		else
-			return y * ((float)_ScreenHeight)/480f;
+			return y * _ScreenHeight/480f;
 	}
 }
