@@ -60,8 +60,8 @@ public class BuyPopUP {
 	/// The comparison is made once, and its result fixes which buttons Update and Draw use until
 	/// the next call.
 	/// </summary>
-	public void CheckValue(int _aObj){
-		mObjNumber=_aObj;
+	public void CheckValue(int objNumber){
+		mObjNumber=objNumber;
 		if(GameModel._mRequiredCoin [mObjNumber] <= PlayerPrefs.GetInt("TotalCoins") ){
 			_mSufficientCoins = true;
 		} else {
@@ -70,10 +70,10 @@ public class BuyPopUP {
 	}
 	
 	private void LoadButton(){
-		int[] mCount = new int[] {2,1};
+		int[] buttonIds = new int[] {BACK_BUTTON_ID,UNLOCK_BUTTON_ID};
 		
 		for (int j = 0; j < UnLockPopUp.Length; j++) {
-			UnLockPopUp[j] = new GuiButton("Selection/PopUpButton/"+(j+1), 0, 0, mCount[j]);
+			UnLockPopUp[j] = new GuiButton("Selection/PopUpButton/"+(j+1), 0, 0, buttonIds[j]);
 			UnLockPopUp[j].ButtonPressedEvent += new GuiButton.ButtonPressed(ButtonClicked);
 		}
 		

@@ -34,9 +34,9 @@ public class PathBuyPopUp
         this.LoadButton();
     }
 
-    public void CheckValue(int _aObj)
+    public void CheckValue(int objNumber)
     {
-        this.mObjNumber = _aObj;
+        this.mObjNumber = objNumber;
         if (GameModel._mRequiredCoin[this.mObjNumber] <= PlayerPrefs.GetInt("TotalCoins"))
         {
             this._mSufficientCoins = true;
@@ -51,7 +51,7 @@ public class PathBuyPopUp
     {
         switch (id)
         {
-            case 1:
+            case UNLOCK_BUTTON_ID:
                 this.coins = PlayerPrefs.GetInt("TotalCoins") - GameModel._mRequiredCoin[this.mObjNumber];
                 PlayerPrefs.SetInt("TotalCoins", this.coins);
                 GameModel._mLockPath[this.mObjNumber] = 1;
@@ -60,7 +60,7 @@ public class PathBuyPopUp
                 GameModel._IsBuyPopUpOpen = false;
                 this.mLoadUnlockTexture = true;
                 break;
-            case 2:
+            case BACK_BUTTON_ID:
                 this.mBuyPopUpShow = false;
                 GameModel._IsBuyPopUpOpen = false;
                 break;
@@ -98,7 +98,7 @@ public class PathBuyPopUp
 
     private void LoadButton()
     {
-        int[] buttonIds = new int[] { 2, 1 };
+        int[] buttonIds = new int[] { BACK_BUTTON_ID, UNLOCK_BUTTON_ID };
         for (int i = 0; i < this.UnLockPopUp.Length; i++)
         {
             this.UnLockPopUp[i] = new GuiButton("Selection/PopUpButton/" + (i + 1), 0f, 0f, buttonIds[i]);
