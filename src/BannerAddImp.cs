@@ -1,5 +1,4 @@
 using System;
-using System.Text;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -225,8 +224,7 @@ public class BannerAddImp  : MonoBehaviour
 	private void StartFetchingAdsURL_From_Server()
 	{
 		
-		DateTime date10 = DateTime.Now;
-		long tickValueAndTime=date10.Ticks/10000;		
+		long tickValueAndTime=DateTime.Now.Ticks/10000;		
 		string milliSecond=tickValueAndTime.ToString();
 		Debug.Log(milliSecond);
 		mServerAdsurl="http://www.meltevo.mobi/adsserver/android/get_elnonor_ads_android.aspx?";
@@ -439,13 +437,9 @@ public class BannerAddImp  : MonoBehaviour
 		{
 			string[] s={"<br/>"};
 			
-			StringBuilder a1=new StringBuilder(str);
-			
-			string a=a1.ToString();
-			
 			try
 			{			
-				string[] pos=a.Split(s,StringSplitOptions.RemoveEmptyEntries);
+				string[] pos=str.Split(s,StringSplitOptions.RemoveEmptyEntries);
 				if(pos[0].Contains("mmittag"))
 				{
 					Debug.Log("Contains mmittag one");

@@ -186,8 +186,7 @@ public class BuyPopUP {
 	}
 	
 	private string GetTextFromInt(int score) {
-		string Text = string.Empty + score;
-		return Text;
+		return string.Empty + score;
 	}
 	
 	/// <summary>

@@ -311,7 +311,7 @@ public class GameOver : MonoBehaviour {
 			
 			string link = _FlagPageUrl + RemoveSpace(_GlobalCountry) + "&count=" + UnityEngine.Time.time;
 			WWW www = new WWW (link.Trim ());
-			Coroutine co = StartCoroutine (WaitForRequestFlagLink (www));
+			StartCoroutine (WaitForRequestFlagLink (www));
 		}
 
 		private string RemoveSpace(string str){
@@ -448,8 +448,7 @@ public class GameOver : MonoBehaviour {
 				if(!string.IsNullOrEmpty(input))
 				{
 					
-					var retStr =  	input.Substring(0,1).ToUpper()+ input.Substring(1,input.Length - 1);
-					return retStr;
+					return input.Substring(0,1).ToUpper()+ input.Substring(1,input.Length - 1);
 				}
 			else 
 					return "Not Found";

@@ -321,7 +321,6 @@ public class ScoreScene : MonoBehaviour
                 {
                     Touch touch = Input.GetTouch(0);
 
-                    Vector2 inputVec = new Vector2(touch.position.x, Screen.height - touch.position.y);
                     switch (touch.phase)
                     {
                         case TouchPhase.Began:
@@ -502,7 +501,7 @@ public class ScoreScene : MonoBehaviour
         string tempFlagUrl = _FlagPageUrl + RemoveSpace(mCountry[mFlagIndex]) + "&count=" + Time.time;
 
         WWW request = new WWW(tempFlagUrl.Trim());
-        Coroutine myCoroutine = StartCoroutine(WaitForRequestFlagLink(request));
+        StartCoroutine(WaitForRequestFlagLink(request));
     }
 
     private string RemoveSpace(string str)
@@ -566,9 +565,7 @@ public class ScoreScene : MonoBehaviour
     {
         if (!string.IsNullOrEmpty(input))
         {
-            string str = input.Substring(0, 1).ToUpper() + input.Substring(1, input.Length - 1);
-
-            return str;
+            return input.Substring(0, 1).ToUpper() + input.Substring(1, input.Length - 1);
         }
 
         return "Not Found";

@@ -31,7 +31,6 @@ public class ScrollRectSnap : MonoBehaviour
 				{
 					this.distance[i] = Mathf.Abs((this.Center.transform.position.x - this.bttn[i].transform.position.x));
 				}
-				float minDistance = Mathf.Min(this.distance);
 				if (GameModel._GameState != GameModel.GameState.GameStatePlaying)
 				{
 					this.HandleInput();
@@ -126,8 +125,7 @@ public class ScrollRectSnap : MonoBehaviour
     private void Start()
     {
 		
-		int length = this.bttn.Length;
-		this.distance = new float[length];
+		this.distance = new float[this.bttn.Length];
 		this.bttnDistance = (int) Mathf.Abs((this.bttn[1].GetComponent<RectTransform>().anchoredPosition.x - this.bttn[0].GetComponent<RectTransform>().anchoredPosition.x));
 		this.NonSelectedItemRateYPos = this.RateBttn[1].GetComponent<RectTransform>().transform.position.y;
 		this.SelectedItemRateYPos = this.NonSelectedItemRateYPos - this.ScaleY(30f);

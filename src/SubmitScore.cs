@@ -419,7 +419,6 @@ public class SubmitScore : MonoBehaviour
 				{
 					Touch touch = Input.GetTouch(0); 
 					
-					Vector2 pos = new Vector2(touch.position.x , Screen.height- touch.position.y);
 					switch (touch.phase)
 					{
 					case TouchPhase.Began:
@@ -488,7 +487,6 @@ public class SubmitScore : MonoBehaviour
 		{
 
 			www.LoadImageIntoTexture (_TextureFlag);
-		    string s = www.text; 
 			print ("WWW Ok!: " + www.text);
 		} 
 		else 

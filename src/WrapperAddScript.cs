@@ -151,16 +151,6 @@ public class WrapperAddScript : MonoBehaviour {
 	{
 		if(_isAddLoaded)
 		{
-			string errorMsss="Please press back button to continue...";
-			
-			errorMsss						=	"Please press skip to continue...";
-			
-			Vector2 nameSize				=	_StyleNoAdd.CalcSize(new GUIContent(errorMsss));
-			
-			float  Adderrormesx				=	((_ScreenWidth-nameSize.x)/2)+ScaleX(10);
-			
-			float  Adderrormesy				=	((_ScreenHeight-nameSize.y)/2);
-			
 			GUI.DrawTexture(_BannerRect,mBannerTexture);
 			
 			mBuyButton.OnGui();
