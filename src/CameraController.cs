@@ -13,7 +13,7 @@ public class CameraController : MonoBehaviour {
 	/// Looked up again in FixedUpdate when null; a destroyed Unity object also compares equal to
 	/// null.
 	/// </summary>
-	private GameObject obj;
+	private GameObject carBody;
 	float x;
 	/// <summary>
 	/// Set once in Start and left at 0 for path values outside 0..9.
@@ -23,7 +23,7 @@ public class CameraController : MonoBehaviour {
 	float last;
 	private float _mZoom;
 	void Start () {
-		obj = GameObject.FindGameObjectWithTag("CarBody");
+		carBody = GameObject.FindGameObjectWithTag("CarBody");
 		// Car 1 mostly gets the highest floor (0), and most other cars get -0.6 to -0.7; for
 		// example, path 3 with car 4 gives -0.65. Any car not listed falls to its case's final
 		// else.
@@ -148,8 +148,8 @@ public class CameraController : MonoBehaviour {
 	}
 	
 	void FixedUpdate () {
-		if(obj == null)
-			obj = GameObject.FindGameObjectWithTag("CarBody");
+		if(carBody == null)
+			carBody = GameObject.FindGameObjectWithTag("CarBody");
 		// Both start at 0, so a car index outside 0..9 sends the camera to the origin in x and y.
 		float x=0;
 		float y=0;
@@ -157,11 +157,11 @@ public class CameraController : MonoBehaviour {
 		{
 		// The horizontal lead is +2 for car 0, +1.6 for cars 1 to 3, and +2.2 for cars 4 to 9.
 		case 0:
-			x = obj.transform.position.x + 2;
+			x = carBody.transform.position.x + 2;
 			// With StartY -0.7, a car dipping to -1.0 leaves the camera at its current height
 			// instead of following it down.
-			if(obj.transform.position.y > StartY){
-				y = obj.transform.position.y;
+			if(carBody.transform.position.y > StartY){
+				y = carBody.transform.position.y;
 			}
 			else{
 				y = transform.position.y;
@@ -169,85 +169,85 @@ public class CameraController : MonoBehaviour {
 			break;
 		// Car 1 alone is followed 0.6 below its y, alongside its higher floor of 0 or -0.2.
 		case 1:
-			if(obj.transform.position.y > StartY){
-				y = obj.transform.position.y-0.6f;
+			if(carBody.transform.position.y > StartY){
+				y = carBody.transform.position.y-0.6f;
 			}
 			else{
 				y = transform.position.y;
 			}
-			x = obj.transform.position.x + 1.6f;
+			x = carBody.transform.position.x + 1.6f;
 			break;
 		case 2:
-			if(obj.transform.position.y > StartY){
-				y = obj.transform.position.y;
+			if(carBody.transform.position.y > StartY){
+				y = carBody.transform.position.y;
 			}
 			else{
 				y = transform.position.y;
 			}
-			x = obj.transform.position.x + 1.6f;
+			x = carBody.transform.position.x + 1.6f;
 			break;
 		case 3:
-			if(obj.transform.position.y > StartY){
-				y = obj.transform.position.y;
+			if(carBody.transform.position.y > StartY){
+				y = carBody.transform.position.y;
 			}
 			else{
 				y = transform.position.y;
 			}
-			x = obj.transform.position.x + 1.6f;
+			x = carBody.transform.position.x + 1.6f;
 			break;
 		case 4:
-			if(obj.transform.position.y > StartY){
-				y = obj.transform.position.y;
+			if(carBody.transform.position.y > StartY){
+				y = carBody.transform.position.y;
 			}
 			else{
 				y = transform.position.y;
 			}
-			x = obj.transform.position.x + 2.2f;
+			x = carBody.transform.position.x + 2.2f;
 			break;
 		case 5:
-			if(obj.transform.position.y > StartY){
-				y = obj.transform.position.y;
+			if(carBody.transform.position.y > StartY){
+				y = carBody.transform.position.y;
 			}
 			else{
 				y = transform.position.y;
 			}
-			x = obj.transform.position.x + 2.2f;
+			x = carBody.transform.position.x + 2.2f;
 			break;
 		case 6:
-			if(obj.transform.position.y > StartY){
-				y = obj.transform.position.y;
+			if(carBody.transform.position.y > StartY){
+				y = carBody.transform.position.y;
 			}
 			else{
 				y = transform.position.y;
 			}
-			x = obj.transform.position.x + 2.2f;
+			x = carBody.transform.position.x + 2.2f;
 			break;
 		case 7:
-			if(obj.transform.position.y > StartY){
-				y = obj.transform.position.y;
+			if(carBody.transform.position.y > StartY){
+				y = carBody.transform.position.y;
 			}
 			else{
 				y = transform.position.y;
 			}
-			x = obj.transform.position.x + 2.2f;
+			x = carBody.transform.position.x + 2.2f;
 			break;
 		case 8:
-			if(obj.transform.position.y > StartY){
-				y = obj.transform.position.y;
+			if(carBody.transform.position.y > StartY){
+				y = carBody.transform.position.y;
 			}
 			else{
 				y = transform.position.y;
 			}
-			x = obj.transform.position.x + 2.2f;
+			x = carBody.transform.position.x + 2.2f;
 			break;
 		case 9:
-			if(obj.transform.position.y > StartY){
-				y = obj.transform.position.y;
+			if(carBody.transform.position.y > StartY){
+				y = carBody.transform.position.y;
 			}
 			else{
 				y = transform.position.y;
 			}
-			x = obj.transform.position.x + 2.2f;
+			x = carBody.transform.position.x + 2.2f;
 			break;
 		}
 		// Keeping z preserves the camera's depth offset from the scene.

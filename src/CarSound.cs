@@ -39,8 +39,8 @@ public class CarSound : MonoBehaviour
 				}
 			}
 	        myVelocity = carRigidbody.velocity;          
-	        float localVelocityZ = transform.InverseTransformDirection(carRigidbody.velocity).x*_mPitch;
-	        float carRevs = Mathf.Abs(localVelocityZ) * SpeedToRevs;
+	        float localVelocityX = transform.InverseTransformDirection(carRigidbody.velocity).x*_mPitch;
+	        float carRevs = Mathf.Abs(localVelocityX) * SpeedToRevs;
 	        jetSound.pitch = Mathf.Clamp(carRevs, LowPitch, HighPitch);
 		}else{
 			if(GameModel._isCarSoundEnabled){

@@ -14,9 +14,9 @@ public class ElnonorUtilityAndroid {
 				m_unityActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");
 				
 			}
-			catch (AndroidJavaException tr1)
+			catch (AndroidJavaException e)
 			{
-				Debug.Log("AndroidJavaException : " + tr1.Message);
+				Debug.Log("AndroidJavaException : " + e.Message);
 				m_unityActivity = null;
 			}
 		}	
@@ -32,9 +32,9 @@ public class ElnonorUtilityAndroid {
 				packageName = activity.Call<string> (
 					"getPackageName");	
 			}
-			catch (AndroidJavaException tr1)
+			catch (AndroidJavaException e)
 			{
-				Debug.Log("AndroidJavaException : " + tr1.Message);
+				Debug.Log("AndroidJavaException : " + e.Message);
 			}
 		}
 		return packageName;
@@ -62,9 +62,9 @@ public class ElnonorUtilityAndroid {
 				
 				gameName = appName.Call<string> ("toString");			
 			}
-			catch (AndroidJavaException tr1)
+			catch (AndroidJavaException e)
 			{
-				Debug.Log("AndroidJavaException : " + tr1.Message);
+				Debug.Log("AndroidJavaException : " + e.Message);
 				gameName = string.Empty;
 			}
 		}

@@ -85,8 +85,7 @@ public class FuelMeter : MonoBehaviour
 	{
 		float backgroundRatio = (Screen.width - 800f) / 800f * 100f;
 		float newSize = x * backgroundRatio / 100f;
-		float o = x + newSize;
-		return (o);
+		return x + newSize;
 	}
 
 	float ScaleY (float y)
@@ -94,7 +93,6 @@ public class FuelMeter : MonoBehaviour
 		float newSize = 0;
 		float backgroundRatio = (Screen.height - 480f) / 480f * 100f;
 		newSize = y * backgroundRatio / 100f;
-		float o = y + newSize;
-		return (o);
+		return y + newSize;
 	}
 }

@@ -186,15 +186,15 @@ public class GuiButton  {
 		
 		float ScaleX(float x)
 		{
-			float Factorx = (Screen.width - 800) / 800f * 100;
-			float finalx = (x * Factorx ) / 100 ;
+			float FactorX = (Screen.width - 800) / 800f * 100;
+			float finalx = (x * FactorX ) / 100 ;
 			return x + finalx;
 		}
 		
 		float ScaleY(float y)
 		{
-			float Factory = (Screen.height - 480) / 480f * 100;
-			float finaly = (y * Factory ) / 100 ;
+			float FactorY = (Screen.height - 480) / 480f * 100;
+			float finaly = (y * FactorY ) / 100 ;
 			return (y + finaly);
 		}
 

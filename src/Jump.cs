@@ -22,29 +22,29 @@ public class Jump : MonoBehaviour {
 		if (GameModel._mJump) {
 			GameModel._mAirTime++;
 			GameModel._mAirTimeNotice=Time.fixedTime;
-			float _mM=GameModel._JumpSpeedX;
-			if(_mM<XDir){
-				_mM=XDir;
+			float _mSpeedX=GameModel._JumpSpeedX;
+			if(_mSpeedX<XDir){
+				_mSpeedX=XDir;
 			}
-			GetComponent<Rigidbody2D> ().velocity = new Vector2 (_mM, YDir);
+			GetComponent<Rigidbody2D> ().velocity = new Vector2 (_mSpeedX, YDir);
 				GetComponent<Rigidbody2D>().freezeRotation=true;
 		}else if(GameModel._mJumpFuel){
 			GameModel._mAirTime++;
 			GameModel._mAirTimeNotice=Time.fixedTime;
-			float _mM=GetComponent<Rigidbody2D>().velocity.x;
-			if(_mM<XDir){
-				_mM=XDir;
+			float _mSpeedX=GetComponent<Rigidbody2D>().velocity.x;
+			if(_mSpeedX<XDir){
+				_mSpeedX=XDir;
 			}
-			GetComponent<Rigidbody2D> ().velocity = new Vector2 (_mM, YDir);
+			GetComponent<Rigidbody2D> ().velocity = new Vector2 (_mSpeedX, YDir);
 			GetComponent<Rigidbody2D>().freezeRotation=true;
 		}else if(GameModel._mJumpHealth){
 			GameModel._mAirTime++;
 			GameModel._mAirTimeNotice=Time.fixedTime;
-			float _mM=GetComponent<Rigidbody2D>().velocity.x;
-			if(_mM<XDir){
-				_mM=XDir;
+			float _mSpeedX=GetComponent<Rigidbody2D>().velocity.x;
+			if(_mSpeedX<XDir){
+				_mSpeedX=XDir;
 			}
-			GetComponent<Rigidbody2D> ().velocity = new Vector2 (_mM, YDir);
+			GetComponent<Rigidbody2D> ().velocity = new Vector2 (_mSpeedX, YDir);
 			GetComponent<Rigidbody2D>().freezeRotation=true;
 		}else{
 			GetComponent<Rigidbody2D>().freezeRotation=false;

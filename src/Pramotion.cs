@@ -20,9 +20,9 @@ public class Load_Exit_AdTexture : MonoBehaviour
 		}
 		
 		OrientationType = "android";
-        string rvec = "http://meltevo.mobi/adsserver/shortads/wp/exitads/images/request_exit_ads_v1.php?orientation="+OrientationMode+"&max_frame=4&platform="+OrientationType+"&game_code="+InitializeAddHandler.mBlockPageName;
+        string url = "http://meltevo.mobi/adsserver/shortads/wp/exitads/images/request_exit_ads_v1.php?orientation="+OrientationMode+"&max_frame=4&platform="+OrientationType+"&game_code="+InitializeAddHandler.mBlockPageName;
 
-        WWW www = new WWW(rvec);
+        WWW www = new WWW(url);
         StartCoroutine(FetchURLCoroutine(www));
 		DontDestroyOnLoad(gameObject);
     }

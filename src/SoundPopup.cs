@@ -22,7 +22,7 @@ public class SoundPopup : MonoBehaviour
 	private GuiButton mButtonSoundOk;
 	private GuiButton mButtonSoundNo;
 	private GuiButton mAddButton;
-	private MainMenuAudioPlayer _AudioPlayer1;
+	private MainMenuAudioPlayer _AudioPlayer;
 	private RateusPopup _RateUsPopup;
 	/// <summary>
 	/// Starts at 1 so that, with no saved "rate" key, the first choice counts as the first run.
@@ -54,10 +54,10 @@ public class SoundPopup : MonoBehaviour
 		blackTexture.SetPixel(0,0,Color.black);
 		blackTexture.Apply();		
 		 
-        // Expects an object tagged MainMenuAudioPlayer in the scene; otherwise AudioObject1 is
+        // Expects an object tagged MainMenuAudioPlayer in the scene; otherwise audioPlayerHandle is
         // null and the next line throws.
-        GameObject AudioObject1 = GameObject.FindGameObjectWithTag("MainMenuAudioPlayer");
-		_AudioPlayer1 = AudioObject1.GetComponent<MainMenuAudioPlayer>();
+        GameObject audioPlayerHandle = GameObject.FindGameObjectWithTag("MainMenuAudioPlayer");
+		_AudioPlayer = audioPlayerHandle.GetComponent<MainMenuAudioPlayer>();
 		
 		_RateUsPopup = new RateusPopup();
 		
@@ -93,9 +93,9 @@ public class SoundPopup : MonoBehaviour
                 GameModel._isCarSoundEnabled = true;
                 // Starts the menu music only if it is not already playing, so choosing OK never
                 // restarts it.
-                if(!_AudioPlayer1.IsAudioPlaying)
+                if(!_AudioPlayer.IsAudioPlaying)
                 {
-                    _AudioPlayer1.PlaySound();
+                    _AudioPlayer.PlaySound();
                 }				
 				break;
 			case BUTTON_ID_NO:
