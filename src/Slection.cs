@@ -94,7 +94,7 @@ public class Slection : MonoBehaviour {
 	
 	private void SoundHandler()
 	{
-		GameObject _AudioPlayerObj = GameObject.FindGameObjectWithTag("AudioPlayer") as GameObject;
+		GameObject _AudioPlayerObj = GameObject.FindGameObjectWithTag("AudioPlayer");
 		_AudioPlayer = _AudioPlayerObj.GetComponent<AudioPlayer1>();
 		if(GameModel._isBGSoundEnabled && !_AudioPlayer.IsAudioPlaying)
 		{
